@@ -1,0 +1,72 @@
+using AutoMapper;
+using Chronicle.Services;
+using DraleTecModel;
+using DraleTecModel.ClinicUserSection;
+using ClinicMangerViewModel.ClinicUserSection;
+using Microsoft.AspNetCore.Http;
+using Microsoft.EntityFrameworkCore;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace ClinicMangerService.ClinicUserSection
+{
+    public class ClinicRolePermissionService : BaseService, IClinicRolePermissionService
+    {
+        public ClinicRolePermissionService(DraleTecContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
+        { }
+
+        public async Task<List<ClinicRolePermissionViewModel>> GetClinicRolePermission(int clinicRoleId, string managerId)
+        {
+            var x = await db.ClinicRolePermissions.Where(s => s.ClinicRoleId == clinicRoleId).ToListAsync();
+            return Mapper.Map<List<ClinicRolePermissionViewModel>>(x);
+        }
+
+        public async Task<int> Save(ClinicRolePermissionSaveViewModel model, string managerId)
+        {
+            var transaction = db.Database.BeginTransaction();
+            try
+            {
+                if (model.ClinicRolePermissions != null && model.ClinicRolePermissions.Count > 0)
+                {
+                    foreach (var item in model.ClinicRolePermissions)
+                    {
+                        var s = await db.ClinicRolePermissions.FirstOrDefaultAsync(s => s.ClinicRolePermissionId == item.ClinicRolePermissionId);
+
+                        if (s == null)
+                        {
+                            s = Mapper.Map<ClinicRolePermission>(item);
+                            db.ClinicRolePermissions.Add(s);
+                            await db.SaveChangesAsync();
+                        }
+                    }
+                }
+                if (model.ClinicRolePermissions_Deleted != null && model.ClinicRolePermissions_Deleted.Count > 0)
+                {
+                    foreach (var item in model.ClinicRolePermissions_Deleted)
+                    {
+                        var s = await db.ClinicRolePermissions.FirstOrDefaultAsync(s => s.ClinicRolePermissionId == item);
+                        if (s != null)
+                        {
+                            db.ClinicRolePermissions.Remove(s);
+                        }
+                    }
+                }
+                int n = await db.SaveChangesAsync();
+                await transaction.CommitAsync();
+                return n;
+            }
+            catch (Exception ex)
+            {
+                await LogError(ex, model);
+                await transaction.RollbackAsync();
+                return -1;
+            }
+            finally
+            {
+                transaction?.Dispose();
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using HealthyPlusCore.Helper;
+using HealthyPlusCore.Models.Security;
+using HealthyPlusCore.Repository.Interface;
+using HealthyPlusModel.MangerSection;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Options;
+using System.Threading.Tasks;
+using static HealthyPlusCore.Helper.WelmelioConstant;
+
+namespace ClinicMangerService.MangerSection
+{
+    public interface IMangerService : IBaseService
+    {
+        /// <summary>
+        /// Refresh tokens are fetched and removed by their token string. Save and Remove return an
+        /// int.
+        /// </summary>
+        Task<IsValidUserModel> IsValidUser(string username, string password);
+        Task<int> SaveRefreshToken(MangerRefreshToken refresh);
+        Task<MangerRefreshToken> GetRefreshToken(string token);
+        Task<int> RemoveRefreshToken(string token);
+    }
+
+}

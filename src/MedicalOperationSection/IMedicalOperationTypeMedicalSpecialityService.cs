@@ -1,0 +1,25 @@
+using ClinicMangerViewModel.MedicalOperationSection;
+using HealthyPlusCore.Helper;
+using HealthyPlusCore.Models.Entitty;
+using HealthyPlusCore.Repository.Interface;
+using HealthyPlusModel.MedicalOperationSection;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Options;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using static HealthyPlusCore.Helper.WelmelioConstant;
+
+namespace ClinicMangerService.MedicalOperationSection
+{
+    public interface IMedicalOperationTypeMedicalSpecialityService : IBaseService
+    {
+        /// <summary>
+        /// The page model that GetMedicalSpecialityWithMedicalOperationType returns is the same
+        /// type Operation takes, so a read result can be sent back as is.
+        /// </summary>
+        Task<List<MedicalOperationTypeMedicalSpecialityPageModel>> GetMedicalSpecialityWithMedicalOperationType(string mangerId);
+        Task<List<MedicalOperationTypeMedicalSpecialityViewModel>> GetAll();
+        Task<bool> Operation(MedicalOperationTypeMedicalSpecialityPageModel model, string mangerId);
+
+    }
+}

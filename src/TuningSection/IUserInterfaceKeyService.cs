@@ -1,0 +1,21 @@
+using AutoMapper;
+using ClinicMangerViewModel.TuningSection;
+using HealthyPlusCore.Helper;
+using HealthyPlusCore.Repository.Interface;
+using HealthyPlusModel.TuningSection;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Options;
+using System.Threading.Tasks;
+using static HealthyPlusCore.Helper.WelmelioConstant;
+
+namespace ClinicMangerService.TuningSection
+{
+    public interface IUserInterfaceKeyService : IBaseBusinessService<UserInterfaceKey, UserInterfaceKeyViewModel>
+    {
+        /// <summary>
+        /// Deactivate sits beside the inherited Delete, and both take the manager's id.
+        /// </summary>
+        Task<bool> Deactivate(int id, string managerId);
+
+    }
+}
