@@ -1,12 +1,9 @@
 using AutoMapper;
 using ClinicMangerViewModel.ClinicSection;
-using HealthyPlusCore.Helper;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.Interface;
 using Microsoft.Extensions.Options;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService
 {

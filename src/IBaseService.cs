@@ -1,7 +1,4 @@
 using ClinicMangerViewModel.ClinicSection;
-using HealthyPlusCore.Business.Interface;
-using HealthyPlusCore.Helper;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.ClinicSection;
 using HealthyPlusModel.Interface;
 using Microsoft.EntityFrameworkCore;

@@ -1,12 +1,8 @@
 using AutoMapper;
 using Chronicle.Services;
-using ClinicMangerService.ClinicSection.Interface;
-using ClinicMangerService.ClinicSection.IService;
-using ClinicMangerService.Dtos.ClinicSection;
-using ClinicMangerService.Services.BaseBusinessService;
 using ClinicMangerViewModel.ClinicSection;
-using DraleTecModel;
-using DraleTecModel.ClinicSection;
+using HealthyPlusModel;
+using HealthyPlusModel.ClinicSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 
@@ -16,7 +12,7 @@ namespace ClinicMangerService.ClinicSection;
 /// Branch service built on the generic base; the bulk list and hard delete are blocked, so branches
 /// are only read per clinic and soft-deleted.
 /// </summary>
-public class ClinicBranchService(DraleTecContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : BaseBusinessService<ClinicBranch, ClinicBranchViewModel>(db, mapper, errorLogger, httpContextAccessor, externalLogService), IClinicBranchService
+public class ClinicBranchService(HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : BaseBusinessService<ClinicBranch, ClinicBranchViewModel>(db, mapper, errorLogger, httpContextAccessor, externalLogService), IClinicBranchService
 {
     public async Task<object> GetAllSimple(int clinicId)
     {

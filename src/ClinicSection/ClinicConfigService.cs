@@ -6,16 +6,14 @@ using Amazon.S3.Model;
 using AutoMapper;
 using Azure.Storage.Blobs;
 using Chronicle.Services;
-using ClinicMangerService.Services.BaseBusinessService;
 using ClinicMangerViewModel.ClinicSection;
-using ClinicMangerViewModel.ConfigurationSection;
 using DraleTecCommonHelper.DraleTecFile.Services;
 using DraleTecCore.Enums;
 using DraleTecCore.Models.ClinicSection.ClinicConfig;
 using DraleTecCore.Models.OCRSection.OCRPrefix;
-using DraleTecModel;
-using DraleTecModel.ClinicSection;
-using DraleTecModel.ConfigurationSection;
+using HealthyPlusModel;
+using HealthyPlusModel.ClinicSection;
+using HealthyPlusModel.ConfigurationSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
@@ -28,7 +26,7 @@ public partial class ClinicConfigService : BaseService, IClinicConfigService
     public readonly AmazonS3Client _s3Client;
     public string connectionString;
 
-    public ClinicConfigService(DraleTecContext db, IMapper mapper,
+    public ClinicConfigService(HealthyPlusContext db, IMapper mapper,
         IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor,
         IExternalApiLoggingService externalLogService, IConfiguration config)
         : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)

@@ -1,9 +1,8 @@
 using AutoMapper;
 using Chronicle.Services;
-using ClinicMangerService.Services.BaseBusinessService;
 using ClinicMangerViewModel.ClinicSection;
-using DraleTecModel;
-using DraleTecModel.ClinicSection;
+using HealthyPlusModel;
+using HealthyPlusModel.ClinicSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 
@@ -12,7 +11,7 @@ namespace ClinicMangerService.ClinicSection;
 /// <summary>
 /// Clinic groups use the base service's operations unchanged.
 /// </summary>
-public class ClinicGroupService(DraleTecContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : BaseBusinessService<ClinicGroup, ClinicGroupViewModel>(db, mapper, errorLogger, httpContextAccessor, externalLogService), IClinicGroupService
+public class ClinicGroupService(HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : BaseBusinessService<ClinicGroup, ClinicGroupViewModel>(db, mapper, errorLogger, httpContextAccessor, externalLogService), IClinicGroupService
 {
 
 }

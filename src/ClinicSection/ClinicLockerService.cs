@@ -1,10 +1,8 @@
 using AutoMapper;
 using Chronicle.Services;
-using ClinicMangerService.ClinicSection.IService;
-using ClinicMangerService.Services.BaseBusinessService;
 using ClinicMangerViewModel.ClinicSection;
-using DraleTecModel;
-using DraleTecModel.ClinicSection;
+using HealthyPlusModel;
+using HealthyPlusModel.ClinicSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 
@@ -14,7 +12,7 @@ namespace ClinicMangerService.ClinicSection;
 /// Locker service; as with branches, the bulk list and hard delete always throw, and lockers are
 /// soft-deleted through Deactivate.
 /// </summary>
-public class ClinicLockerService(DraleTecContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : BaseBusinessService<ClinicLocker, ClinicLockerViewModel>(db, mapper, errorLogger, httpContextAccessor, externalLogService), IClinicLockerService
+public class ClinicLockerService(HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : BaseBusinessService<ClinicLocker, ClinicLockerViewModel>(db, mapper, errorLogger, httpContextAccessor, externalLogService), IClinicLockerService
 {
 
     /// <summary>

@@ -9,8 +9,6 @@ using System.Data;
 
 using DateOnly = System.DateOnly;
 using Microsoft.EntityFrameworkCore;
-using ClinicMangerViewModel.AILogDTO;
-using ClinicMangerViewModel.ClinicSection.Dto;
 
 namespace ClinicMangerService.ClinicSection;
 

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using Microsoft.IdentityModel.Tokens;
 using HealthyPlusModel.ClinicSection;
 using ClinicMangerViewModel.ClinicSection;
-using HealthyPlusCore.Models.ClinicSection;
 using AutoMapper;
 using Chronicle.Services;
 using Microsoft.AspNetCore.Http;

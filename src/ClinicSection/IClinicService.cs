@@ -1,15 +1,12 @@
 using AutoMapper;
 using ClinicMangerViewModel.ClinicSection;
-using HealthyPlusCore.Helper;
 using HealthyPlusCore.Models;
 using HealthyPlusCore.Models.Entitty;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.ClinicSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.ClinicSection
 {

@@ -1,7 +1,7 @@
 using AutoMapper;
 using Chronicle.Services;
-using DraleTecModel;
-using DraleTecModel.ClinicUserSection;
+using HealthyPlusModel;
+using HealthyPlusModel.ClinicUserSection;
 using ClinicMangerViewModel.ClinicUserSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
@@ -14,7 +14,7 @@ namespace ClinicMangerService.ClinicUserSection
 {
     public class ClinicRolePermissionService : BaseService, IClinicRolePermissionService
     {
-        public ClinicRolePermissionService(DraleTecContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
+        public ClinicRolePermissionService(HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
         { }
 
         public async Task<List<ClinicRolePermissionViewModel>> GetClinicRolePermission(int clinicRoleId, string managerId)

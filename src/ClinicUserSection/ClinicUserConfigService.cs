@@ -1,5 +1,4 @@
 using AutoMapper;
-using ClinicMangerService.Base;
 using ClinicMangerViewModel.ClinicUserSection;
 using Microsoft.AspNetCore.Http;
 using Chronicle.Services;

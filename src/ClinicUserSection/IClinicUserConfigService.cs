@@ -1,11 +1,9 @@
 using AutoMapper;
 using ClinicMangerViewModel.ClinicUserSection;
-using HealthyPlusCore.Helper;
 using HealthyPlusModel.ClinicUserSection;
 using Microsoft.EntityFrameworkCore;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.ClinicUserSection
 {

@@ -1,14 +1,10 @@
 using AutoMapper;
 using ClinicMangerViewModel.ClinicUserSection;
-using HealthyPlusCore.Helper;
-using HealthyPlusCore.Repository.Interface;
-using HealthyPlusCore.Service.SPService;
 using HealthyPlusModel.ClinicUserSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.ClinicUserSection
 {

@@ -1,12 +1,9 @@
 using AutoMapper;
 using ClinicMangerViewModel.ClinicUserSection;
-using HealthyPlusCore.Helper;
 using HealthyPlusCore.Models;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.ClinicUserSection;
 using Microsoft.Extensions.Options;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.ClinicUserSection
 {

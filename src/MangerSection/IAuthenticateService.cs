@@ -1,16 +1,13 @@
 using AutoMapper;
 using ClinicMangerViewModel.MangerSection;
-using HealthyPlusCore.Helper;
 using HealthyPlusCore.Models.Entitty;
 using HealthyPlusCore.Models.Security;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.MangerSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.MangerSection
 {

@@ -1,16 +1,13 @@
 using AutoMapper;
 using ClinicMangerViewModel.MangerSection;
-using HealthyPlusCore.Helper;
 using HealthyPlusCore.Models;
 using HealthyPlusCore.Models.Entitty;
 using HealthyPlusCore.Models.Security;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.MangerSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.MangerSection
 {

@@ -1,11 +1,8 @@
-using HealthyPlusCore.Helper;
 using HealthyPlusCore.Models.Security;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.MangerSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.MangerSection
 {

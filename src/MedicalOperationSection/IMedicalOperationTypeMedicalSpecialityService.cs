@@ -1,13 +1,10 @@
 using ClinicMangerViewModel.MedicalOperationSection;
-using HealthyPlusCore.Helper;
 using HealthyPlusCore.Models.Entitty;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.MedicalOperationSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.MedicalOperationSection
 {

@@ -1,12 +1,9 @@
 using AutoMapper;
 using ClinicMangerViewModel.MedicineSection;
 using ClinicMangerService.MedicineSection.Helper;
-using HealthyPlusCore.Helper;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.MedicineSection;
 using Microsoft.Extensions.Options;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.MedicineSection
 {

@@ -2,8 +2,8 @@ using AutoMapper;
 using Chronicle.Services;
 using ClinicMangerService.MedicineSection.Helper;
 using ClinicMangerViewModel.MedicineSection;
-using DraleTecModel;
-using DraleTecModel.MedicineSection;
+using HealthyPlusModel;
+using HealthyPlusModel.MedicineSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using System;
@@ -17,7 +17,7 @@ namespace ClinicMangerService.MedicineSection
     {
         #region Ctor
         private readonly IMedicineHelper _medicineHelper;
-        public MedicineService(DraleTecContext db, IMapper mapper, IMedicineHelper medicineHelper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
+        public MedicineService(HealthyPlusContext db, IMapper mapper, IMedicineHelper medicineHelper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
         {
             _medicineHelper = medicineHelper;
         }

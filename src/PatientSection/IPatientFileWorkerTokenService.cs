@@ -1,13 +1,10 @@
 using AutoMapper;
 using ClinicMangerViewModel.PatientSection;
-using HealthyPlusCore.Helper;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.PatientSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.PatientSection
 {

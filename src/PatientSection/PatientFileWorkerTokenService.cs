@@ -1,7 +1,6 @@
 using AutoMapper;
 using Chronicle.Services;
 using ClinicMangerService.PatientSection;
-using ClinicMangerViewModel.DoctorSection;
 using ClinicMangerViewModel.PatientSection;
 using HealthyPlusModel;
 using HealthyPlusModel.PatientSection;

@@ -1,4 +1,3 @@
-using HealthyPlusCore.Business.Interface;
 using HealthyPlusModel.TuningSection;
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Chronicle.Model.Mongo;
 using Chronicle.Services;
-using Clinic.Helper;
 using HealthyPlusCore.Enums;
 using HealthyPlusModel;
 using HealthyPlusModel.TuningSection;

@@ -1,11 +1,9 @@
 using ClinicMangerViewModel.TuningSection;
-using HealthyPlusCore.Helper;
 using HealthyPlusModel.TuningSection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.TuningSection
 {

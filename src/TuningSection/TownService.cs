@@ -1,15 +1,12 @@
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
-using Chronicle.Models;
 using Chronicle.Services;
 using ClinicMangerService.TuningSection;
 using ClinicMangerViewModel.TuningSection;
-using HealthyPlusCommonHelper;
 using HealthyPlusModel;
 using HealthyPlusModel.TuningSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
-using HealthyPlusModel.TuningList; 
 using System.Security.Claims;
 
 namespace ClinicMangerService.TuningSection

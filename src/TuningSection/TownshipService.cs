@@ -1,14 +1,11 @@
 using AutoMapper;
 using ClinicMangerService.TuningSection;
 using ClinicMangerViewModel.TuningSection;
-using HealthyPlusCommonHelper;
 using HealthyPlusModel;
 using HealthyPlusModel.TuningSection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
-using HealthyPlusModel.TuningList;
 using Chronicle.Services;   
-using Chronicle.Models; 
 
 namespace ClinicMangerService.TuningSection
 {

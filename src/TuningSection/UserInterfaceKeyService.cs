@@ -1,6 +1,5 @@
 using AutoMapper;
 using Chronicle.Services;
-using ClinicMangerService.TuningSection.Interface;
 using ClinicMangerViewModel.TuningSection;
 using HealthyPlusModel;
 using HealthyPlusModel.TuningSection;

@@ -1,10 +1,7 @@
 using ClinicMangerViewModel.MedicineSection;
-using HealthyPlusCore.Helper;
-using HealthyPlusCore.Repository.Interface;
 using HealthyPlusModel.MedicineSection;
 using Microsoft.Extensions.Options;
 using System.Threading.Tasks;
-using static HealthyPlusCore.Helper.WelmelioConstant;
 
 namespace ClinicMangerService.MedicineSection.Helper
 {

@@ -1,0 +1,7 @@
+namespace ClinicMangerViewModel.ClinicSection;
+
+public class ClinicModuleViewModel
+{
+    public int ClinicId { get; set; }
+    public List<int> Modules { get; set; } = new();
+}

@@ -1,0 +1,10 @@
+namespace ClinicMangerViewModel.ClinicSection;
+
+public class ClinicStockViewModel
+{
+    public int ClinicStockId { get; set; }
+    public int ClinicId { get; set; }
+    public string Name { get; set; } = string.Empty;
+    public bool IsDeleted { get; set; }
+    public DateTime? DeletedDate { get; set; }
+}

@@ -1,0 +1,14 @@
+namespace ClinicMangerViewModel.ClinicSection;
+
+public class ClinicViewModel
+{
+    public int ClinicId { get; set; }
+    public string Name { get; set; } = string.Empty;
+    public string Email { get; set; } = string.Empty;
+    public bool IsActive { get; set; }
+    public DateTime? DeactivateDate { get; set; }
+    public string? DeactivateId { get; set; }
+    public DateTime ContractDate { get; set; }
+    public DateTime RenewDate { get; set; }
+    public int? ClinicGroupId { get; set; }
+}

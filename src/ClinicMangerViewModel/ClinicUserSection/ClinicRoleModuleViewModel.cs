@@ -1,0 +1,5 @@
+namespace ClinicMangerViewModel.ClinicUserSection;
+
+public class ClinicRoleModuleViewModel
+{
+}

@@ -1,0 +1,5 @@
+namespace ClinicMangerViewModel.MangerSection;
+
+public class TokenRequest
+{
+}

@@ -1,0 +1,6 @@
+namespace ClinicMangerViewModel.MedicineSection;
+
+public class DalilalDwaaMapModel
+{
+    public int Id { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace ClinicMangerViewModel.TuningSection;
+
+public class MaritalStatusViewModel
+{
+    public int MaritalStatusId { get; set; }
+    public string Name { get; set; } = string.Empty;
+}

@@ -1,0 +1,9 @@
+using ClinicMangerViewModel.ClinicSection;
+using HealthyPlusModel.ClinicSection;
+
+namespace ClinicMangerService.ClinicSection
+{
+    public interface IClinicGroupService : IBaseBusinessService<ClinicGroup, ClinicGroupViewModel>
+    {
+    }
+}

@@ -1,0 +1,5 @@
+namespace HealthyPlusCore.Models.Entitty;
+
+public class MangerSearchModel
+{
+}

@@ -1,0 +1,5 @@
+namespace HealthyPlusCore.Models.Security;
+
+public class ChangeMangerLoginCreditional
+{
+}

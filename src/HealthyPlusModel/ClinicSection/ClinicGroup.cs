@@ -1,0 +1,13 @@
+using HealthyPlusModel.Interface;
+
+namespace HealthyPlusModel.ClinicSection;
+
+public class ClinicGroup : IUserOperationInterface
+{
+    public int ClinicGroupId { get; set; }
+    public string Name { get; set; } = string.Empty;
+    public string CreatedId { get; set; } = string.Empty;
+    public DateTime CreatedDate { get; set; }
+    public string? ModifiedId { get; set; }
+    public DateTime? ModifiedDate { get; set; }
+}

@@ -1,0 +1,16 @@
+using HealthyPlusModel.Interface;
+
+namespace HealthyPlusModel.ClinicSection;
+
+public class ClinicLocker : IUserOperationInterface
+{
+    public int ClinicLockerId { get; set; }
+    public int ClinicId { get; set; }
+    public string Name { get; set; } = string.Empty;
+    public bool IsDeleted { get; set; }
+    public DateTime? DeletedDate { get; set; }
+    public string CreatedId { get; set; } = string.Empty;
+    public DateTime CreatedDate { get; set; }
+    public string? ModifiedId { get; set; }
+    public DateTime? ModifiedDate { get; set; }
+}

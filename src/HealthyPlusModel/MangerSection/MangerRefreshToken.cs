@@ -1,0 +1,5 @@
+namespace HealthyPlusModel.MangerSection;
+
+public class MangerRefreshToken
+{
+}

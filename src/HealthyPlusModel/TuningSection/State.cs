@@ -1,0 +1,14 @@
+using HealthyPlusModel.Interface;
+
+namespace HealthyPlusModel.TuningSection;
+
+public class State : IUserOperationInterface
+{
+    public int StateId { get; set; }
+    public int CountryId { get; set; }
+    public string Name { get; set; } = string.Empty;
+    public string CreatedId { get; set; } = string.Empty;
+    public DateTime CreatedDate { get; set; }
+    public string? ModifiedId { get; set; }
+    public DateTime? ModifiedDate { get; set; }
+}

@@ -1,0 +1,9 @@
+using HealthyPlusCore.Models.MedicalOperationSection;
+using HealthyPlusModel.MedicalOperationSection;
+
+namespace ClinicMangerService.MedicalOperationSection
+{
+    public interface IMedicalOperationTypeService : IBaseBusinessService<MedicalOperationType, MedicalOperationTypeViewModel>
+    {
+    }
+}
