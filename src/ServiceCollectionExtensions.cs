@@ -33,6 +33,7 @@ namespace ClinicMangerService
             services.AddScoped<IClinicStockService, ClinicStockService>();
             services.AddScoped<IClinicRoleService, ClinicRoleService>();
             services.AddScoped<IClinicRolePermissionService, ClinicRolePermissionService>();
+            services.AddScoped<IClinicRoleModuleService, ClinicRoleModuleService>();
             services.AddScoped<IClinicUserApplyRoleService, ClinicUserApplyRoleService>();
             services.AddScoped<IClinicUserConfigService, ClinicUserConfigService>();
             services.AddScoped<IClinicUserModuleService, ClinicUserModuleService>();

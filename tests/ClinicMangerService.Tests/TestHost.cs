@@ -1,15 +1,18 @@
 using Chronicle.Services;
 using HealthyPlusModel;
+using HealthyPlusModel.ClinicSection;
+using HealthyPlusModel.TuningSection;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using SqlServerStandIn;
 
 namespace ClinicMangerService.Tests;
 
 /// <summary>
 /// Builds the services the way a host would: configuration, HealthyPlusContext on SQLite in
-/// memory, the Chronicle stand-ins, then AddClinicMangerService.
+/// memory with the SQL Server stand-in, the Chronicle stand-ins, then AddClinicMangerService.
 /// </summary>
 public sealed class TestHost : IDisposable
 {
@@ -30,7 +33,7 @@ public sealed class TestHost : IDisposable
         var services = new ServiceCollection();
         services.AddLogging();
         services.AddSingleton<IConfiguration>(configuration);
-        services.AddDbContext<HealthyPlusContext>(o => o.UseSqlite(connection));
+        services.AddDbContext<HealthyPlusContext>(o => o.UseSqlite(connection).AddInterceptors(new StoredProcedureInterceptor()));
         services.AddScoped<IErrorLoggingService, ErrorLoggingService>();
         services.AddScoped<IExternalApiLoggingService>(sp => ActivatorUtilities.CreateInstance<ExternalApiLoggingService>(sp, new HttpClient()));
         services.AddClinicMangerService(configuration);
@@ -42,6 +45,24 @@ public sealed class TestHost : IDisposable
     public HealthyPlusContext Db => Get<HealthyPlusContext>();
 
     public T Get<T>() where T : notnull => scope.ServiceProvider.GetRequiredService<T>();
+
+    /// <summary>Adds a clinic straight to the database and returns its id.</summary>
+    public int AddClinic(string name, int? groupId = null)
+    {
+        var clinic = new Clinic { Name = name, Email = name + "@clinic.test", IsActive = true, ClinicGroupId = groupId, CreatedId = "seed" };
+        Db.Clinics.Add(clinic);
+        Db.SaveChanges();
+        return clinic.ClinicId;
+    }
+
+    /// <summary>Adds root modules straight to the database and returns their ids.</summary>
+    public List<int> AddModules(params string[] names)
+    {
+        var modules = names.Select(n => new Module { Name = n, CreatedId = "seed" }).ToList();
+        Db.Modules.AddRange(modules);
+        Db.SaveChanges();
+        return modules.Select(m => m.ModuleId).ToList();
+    }
 
     public void Dispose()
     {
