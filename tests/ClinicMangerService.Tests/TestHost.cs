@@ -7,12 +7,13 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using SqlServerStandIn;
+using WebStandIn;
 
 namespace ClinicMangerService.Tests;
 
 /// <summary>
 /// Builds the services the way a host would: configuration, HealthyPlusContext on SQLite in
-/// memory with the SQL Server stand-in, the Chronicle stand-ins, then AddClinicMangerService.
+/// memory with the SQL Server stand-in, the Chronicle stand-ins sending over the web stand-in, then AddClinicMangerService.
 /// </summary>
 public sealed class TestHost : IDisposable
 {
@@ -35,12 +36,15 @@ public sealed class TestHost : IDisposable
         services.AddSingleton<IConfiguration>(configuration);
         services.AddDbContext<HealthyPlusContext>(o => o.UseSqlite(connection).AddInterceptors(new StoredProcedureInterceptor()));
         services.AddScoped<IErrorLoggingService, ErrorLoggingService>();
-        services.AddScoped<IExternalApiLoggingService>(sp => ActivatorUtilities.CreateInstance<ExternalApiLoggingService>(sp, new HttpClient()));
+        services.AddScoped<IExternalApiLoggingService>(sp => ActivatorUtilities.CreateInstance<ExternalApiLoggingService>(sp, new HttpClient(Web, false)));
         services.AddClinicMangerService(configuration);
         provider = services.BuildServiceProvider();
         scope = provider.CreateScope();
         Db.Database.EnsureCreated();
     }
+
+    /// <summary>The drug directory and ipinfo stand-in that outside calls go to.</summary>
+    public WebStandInHandler Web { get; } = new();
 
     public HealthyPlusContext Db => Get<HealthyPlusContext>();
 
