@@ -2,6 +2,7 @@ using AutoMapper;
 using Chronicle.Model.Mongo;
 using ClinicMangerViewModel.ClinicSection;
 using ClinicMangerViewModel.ClinicUserSection;
+using ClinicMangerViewModel.MangerSection;
 using ClinicMangerViewModel.MedicalOperationSection;
 using ClinicMangerViewModel.MedicineSection;
 using ClinicMangerViewModel.PatientSection;
@@ -12,6 +13,7 @@ using HealthyPlusModel.BookingSection;
 using HealthyPlusModel.ClinicSection;
 using HealthyPlusModel.ClinicUserSection;
 using HealthyPlusModel.ConfigurationSection;
+using HealthyPlusModel.MangerSection;
 using HealthyPlusModel.MedicalOperationSection;
 using HealthyPlusModel.MedicineSection;
 using HealthyPlusModel.PatientSection;
@@ -54,6 +56,7 @@ namespace ClinicMangerService
             CreateMap<MedicalOperationType, MedicalOperationTypeViewModel>().ReverseMap();
             CreateMap<MedicalOperationTypeMedicalSpeciality, MedicalOperationTypeMedicalSpecialityViewModel>().ReverseMap();
             CreateMap<Medicine, MedicineViewModel>().ReverseMap();
+            CreateMap<Manger, MangerManagementViewModel>().ReverseMap();
             CreateMap<IPInfoModel, IPInfo>();
         }
     }

@@ -1,11 +1,13 @@
 using ClinicMangerService.BookingSection;
 using ClinicMangerService.ClinicSection;
 using ClinicMangerService.ClinicUserSection;
+using ClinicMangerService.MangerSection;
 using ClinicMangerService.MedicalOperationSection;
 using ClinicMangerService.MedicineSection;
 using ClinicMangerService.MedicineSection.Helper;
 using ClinicMangerService.PatientSection;
 using ClinicMangerService.TuningSection;
+using HealthyPlusCore.Helpers;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -21,6 +23,7 @@ namespace ClinicMangerService
         {
             services.AddAutoMapper(typeof(MappingProfile));
             services.AddHttpContextAccessor();
+            services.Configure<JwtSettings>(configuration.GetSection("JWT"));
 
             services.AddScoped<IBookingStatusService, BookingStatusService>();
             services.AddScoped<IClinicService, ClinicService>();
@@ -39,6 +42,9 @@ namespace ClinicMangerService
             services.AddScoped<IClinicUserModuleService, ClinicUserModuleService>();
             services.AddScoped<IClinicUserPermissionService, ClinicUserPermissionService>();
             services.AddScoped<IClinicUserService, ClinicUserService>();
+            services.AddScoped<IMangerService, MangerService>();
+            services.AddScoped<IAuthenticateService, AuthenticateService>();
+            services.AddScoped<IMangerManagementService, MangerManagementService>();
             services.AddScoped<IMedicalOperationTypeService, MedicalOperationTypeService>();
             services.AddScoped<IMedicalOperationTypeMedicalSpecialityService, MedicalOperationTypeMedicalSpecialityService>();
             services.AddScoped<IMedicineService, MedicineService>();

@@ -3,6 +3,7 @@ using HealthyPlusModel.ClinicSection;
 using HealthyPlusModel.ClinicUserSection;
 using HealthyPlusModel.ConfigurationSection;
 using HealthyPlusModel.DoctorSection;
+using HealthyPlusModel.MangerSection;
 using HealthyPlusModel.MedicalOperationSection;
 using HealthyPlusModel.MedicineSection;
 using HealthyPlusModel.PatientSection;
@@ -40,6 +41,8 @@ public class HealthyPlusContext(DbContextOptions<HealthyPlusContext> options) : 
     public DbSet<ClinicUserMedicalSpeciality> ClinicUserMedicalSpecialities { get; set; }
     public DbSet<Doctor> Doctors { get; set; }
     public DbSet<IPInfo> IPInfos { get; set; }
+    public DbSet<Manger> Mangers { get; set; }
+    public DbSet<MangerRefreshToken> MangerRefreshTokens { get; set; }
     public DbSet<Medicine> Medicines { get; set; }
     public DbSet<MedicineAlternative> MedicineAlternatives { get; set; }
     public DbSet<MedicineMedicineCompany> MedicineMedicineCompanies { get; set; }

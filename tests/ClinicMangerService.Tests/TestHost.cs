@@ -30,6 +30,11 @@ public sealed class TestHost : IDisposable
             ["AWS:AccessKey"] = "S3RVER",
             ["AWS:SecretKey"] = "S3RVER",
             ["AWS:Region"] = "us-east-1",
+            ["JWT:Key"] = "a test signing key of at least thirty-two bytes",
+            ["JWT:Issuer"] = "clinic-manger",
+            ["JWT:Audience"] = "clinic-manger-hosts",
+            ["JWT:DurationInMinutes"] = "30",
+            ["JWT:RefreshTokenDurationInDays"] = "7",
         }).Build();
         var services = new ServiceCollection();
         services.AddLogging();

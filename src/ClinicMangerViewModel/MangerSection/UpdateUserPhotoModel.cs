@@ -2,4 +2,5 @@ namespace ClinicMangerViewModel.MangerSection;
 
 public class UpdateUserPhotoModel
 {
+    public string? Photo { get; set; }
 }

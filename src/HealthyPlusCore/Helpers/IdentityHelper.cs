@@ -13,4 +13,12 @@ public static class IdentityHelper
     {
         return Hasher.HashPassword(null!, password);
     }
+
+    /// <summary>
+    /// Whether the password matches a hash made by HashPassword.
+    /// </summary>
+    public static bool VerifyPassword(string passwordHash, string password)
+    {
+        return Hasher.VerifyHashedPassword(null!, passwordHash, password) != PasswordVerificationResult.Failed;
+    }
 }
