@@ -495,7 +495,7 @@ namespace ClinicMangerService.ClinicUserSection
                 ClinicName = s.Clinic.Name,
                 s.PhoneNumber
             }
-            ).Take(model.Take).Skip(model.Skip).ToListAsync();
+            ).Skip(model.Skip).Take(model.Take).ToListAsync();
 
             return data;
         }
