@@ -21,12 +21,16 @@ public sealed class TestHost : IDisposable
     private readonly ServiceProvider provider;
     private readonly IServiceScope scope;
 
+    public const string AzureConnectionString = "DefaultEndpointsProtocol=http;AccountName=devstoreaccount1;AccountKey=Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==;BlobEndpoint=http://127.0.0.1:10000/devstoreaccount1;";
+
     public TestHost()
     {
         connection.Open();
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
             ["Chronicle:IPInfoToken"] = "test-token",
+            // azurite's development account, on the port stubs/storage.sh starts it on.
+            ["ConnectionStrings:AzureConnectionString"] = AzureConnectionString,
             ["AWS:AccessKey"] = "S3RVER",
             ["AWS:SecretKey"] = "S3RVER",
             ["AWS:Region"] = "us-east-1",
