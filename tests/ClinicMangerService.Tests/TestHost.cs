@@ -13,7 +13,8 @@ namespace ClinicMangerService.Tests;
 
 /// <summary>
 /// Builds the services the way a host would: configuration, HealthyPlusContext on SQLite in
-/// memory with the SQL Server stand-in, the Chronicle stand-ins sending over the web stand-in, then AddClinicMangerService.
+/// memory with the SQL Server stand-in, the Chronicle stand-ins sending over the web stand-in,
+/// then AddClinicMangerService.
 /// </summary>
 public sealed class TestHost : IDisposable
 {
