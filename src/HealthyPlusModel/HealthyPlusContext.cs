@@ -75,6 +75,7 @@ public class HealthyPlusContext(DbContextOptions<HealthyPlusContext> options) : 
         modelBuilder.Entity<Surname>();
 
         modelBuilder.Entity<Module>().HasMany(m => m.Children).WithOne().HasForeignKey(m => m.ParentId);
+        modelBuilder.Entity<ClinicRoleClinicModule>().HasOne<ClinicModule>().WithMany().HasForeignKey(r => r.ClinicModuleId).OnDelete(DeleteBehavior.Cascade);
 
         modelBuilder.Entity<SP_GetMangerModule>().HasNoKey().ToView(null);
         modelBuilder.Entity<SP_GetUserModule>().HasNoKey().ToView(null);

@@ -82,10 +82,13 @@ public class ModuleTests
         await host.Get<IClinicRolePermissionService>().Save(new ClinicRolePermissionSaveViewModel { ClinicRolePermissions = [new() { ClinicRoleId = role.ClinicRoleId, PartTypePermissionTypeId = 7 }] }, "m");
         await host.Get<IClinicUserModuleService>().Save(new ClinicUserModuleViewModel { ClinicUserId = userId, ClinicModules = [modules[0]] }, "m");
         await host.Get<IClinicUserPermissionService>().Save(new ClinicUserPermissionSaveViewModel { ClinicUserPermissions = [new() { ClinicUserId = userId, PartTypePermissionTypeId = 3 }] }, "m");
+        // The clinic unticks the role's second module; the role's link to it goes with it.
+        var kept = host.Db.ClinicModules.Where(c => c.ClinicModuleId != modules[2]).Select(c => c.ModuleId).ToList();
+        await host.Get<IClinicModuleService>().Save(new ClinicModuleViewModel { ClinicId = clinicId, Modules = kept }, "m");
 
         Assert.True(await host.Get<IClinicUserApplyRoleService>().ApplyRole(new ApplyClinicRoleViewModel { ClinicUserId = userId, ClinicRoleId = role.ClinicRoleId }, "m") > 0);
 
-        Assert.Equal([modules[1], modules[2]], Selected(await host.Get<IClinicUserModuleService>().GetClinicUserModule(clinicId, userId)));
+        Assert.Equal([modules[1]], Selected(await host.Get<IClinicUserModuleService>().GetClinicUserModule(clinicId, userId)));
         Assert.Equal([7], (await host.Get<IClinicUserPermissionService>().GetClinicUserPermission(userId, "m")).Select(p => p.PartTypePermissionTypeId));
         Assert.Equal(role.ClinicRoleId, host.Db.ClinicUsers.Single().ClinicRoleId);
     }
