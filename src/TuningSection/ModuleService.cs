@@ -58,7 +58,7 @@ namespace ClinicMangerService.TuningSection
             }
         }
         /// <summary>
-        /// Before the normal edit, stops a module from being moved under one of its own
+        /// Before the normal edit, stops a module from being moved under itself or one of its own
         /// descendants, which would make a loop in the tree. Returns null when validation fails or
         /// on any error.
         /// </summary>
@@ -76,8 +76,8 @@ namespace ClinicMangerService.TuningSection
                     // root and cannot form a loop.
                     var children = await GetAllChildren(data.ModuleId);
 
-                    // Prevent setting parent_id to any of its descendants
-                    if (children.Contains((int)model.ParentId))
+                    // Prevent setting parent_id to itself or any of its descendants
+                    if (model.ParentId == data.ModuleId || children.Contains((int)model.ParentId))
                     {
                         throw new Exception("A father cannot be one of the children.");
                     }

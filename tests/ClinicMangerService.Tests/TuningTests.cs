@@ -36,6 +36,8 @@ public class TuningTests
         Assert.Equal(4, (await service.GetAll("m")).Count);
         Assert.Null(await service.Edit(new ModuleViewModel { ModuleId = root.ModuleId, Name = "loop", ParentId = grandchild!.ModuleId }, "m"));
         Assert.Null((await service.GetById(root.ModuleId, "m")).ParentId);
+        Assert.Null(await service.Edit(new ModuleViewModel { ModuleId = child.ModuleId, Name = "self", ParentId = child.ModuleId }, "m"));
+        Assert.Equal(root.ModuleId, (await service.GetById(child.ModuleId, "m")).ParentId);
         Assert.Null(await service.Edit(new ModuleViewModel { ModuleId = 999, Name = "none" }, "m"));
 
         var moved = await service.Edit(new ModuleViewModel { ModuleId = root.ModuleId, Name = "moved", ParentId = other!.ModuleId }, "m");
