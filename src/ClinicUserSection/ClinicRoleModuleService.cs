@@ -32,15 +32,23 @@ namespace ClinicMangerService.ClinicUserSection
         /// </summary>
         public async Task<int> Save(ClinicRoleModuleViewModel model, string managerId)
         {
-            using var transaction = db.Database.BeginTransaction();
+            var transaction = db.Database.BeginTransaction();
             try
             {
                 var oldList = await db.ClinicRoleClinicModules.Where(s => s.ClinicRoleId == model.ClinicRoleId).ToListAsync();
-                db.ClinicRoleClinicModules.RemoveRange(oldList.Where(s => !model.ClinicModules.Contains(s.ClinicModuleId)));
-
-                foreach (var item in model.ClinicModules.Distinct())
+                foreach (var old in oldList)
                 {
-                    if (!oldList.Any(s => s.ClinicModuleId == item))
+                    var found = model.ClinicModules.Where(s => s == old.ClinicModuleId).FirstOrDefault();
+                    if (found == 0)
+                    {
+                        db.ClinicRoleClinicModules.Remove(old);
+                    }
+                }
+
+                foreach (var item in model.ClinicModules)
+                {
+                    var found = oldList.Where(s => s.ClinicModuleId == item).FirstOrDefault();
+                    if (found == null)
                     {
                         await db.ClinicRoleClinicModules.AddAsync(new ClinicRoleClinicModule
                         {
@@ -58,6 +66,10 @@ namespace ClinicMangerService.ClinicUserSection
                 await LogError(ex, model);
                 await transaction.RollbackAsync();
                 return -1;
+            }
+            finally
+            {
+                transaction.Dispose();
             }
         }
     }
