@@ -12,7 +12,6 @@
 #
 # Exports:
 #   AWS_ENDPOINT_URL_S3               http://127.0.0.1:PORT  (picked up by AWSSDK.S3 itself)
-#   AZURITE_BLOB_CONNECTION_STRING    the azurite dev-account connection string for the blob port
 #   STORAGE_STUBS_DIR                 the temporary data folder (removed on exit)
 
 _storage_stubs_main() {
@@ -72,7 +71,6 @@ _storage_stubs_main() {
         "$STORAGE_STUBS_DIR/s3rver.log" || return 1
 
     export AWS_ENDPOINT_URL_S3="http://127.0.0.1:$s3_port"
-    export AZURITE_BLOB_CONNECTION_STRING="DefaultEndpointsProtocol=http;AccountName=devstoreaccount1;AccountKey=Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==;BlobEndpoint=http://127.0.0.1:$blob_port/devstoreaccount1;"
     echo "storage.sh: azurite-blob on 127.0.0.1:$blob_port, s3rver on 127.0.0.1:$s3_port"
 }
 
@@ -117,7 +115,6 @@ else
     set -u
     _storage_stubs_main || exit 1
     echo "export AWS_ENDPOINT_URL_S3='$AWS_ENDPOINT_URL_S3'"
-    echo "export AZURITE_BLOB_CONNECTION_STRING='$AZURITE_BLOB_CONNECTION_STRING'"
     echo "storage.sh: press Ctrl-C to stop"
     trap 'exit 0' INT TERM
     wait

@@ -16,9 +16,7 @@ namespace GcsStandIn;
 public sealed class GcsStandInServer : IDisposable
 {
     // With STORAGE_EMULATOR_HOST set, Google.Cloud.Storage.V1 5.0.0 uses http://HOST/ as its
-    // base URI, so the JSON API paths arrive without the usual /storage/v1 prefix; both forms
-    // are accepted.
-    private const string ApiPrefix = "/storage/v1";
+    // base URI, so the JSON API paths arrive without the usual /storage/v1 prefix.
     private const string BucketsPath = "/b";
 
     private readonly HttpListener _listener;
@@ -127,8 +125,6 @@ public sealed class GcsStandInServer : IDisposable
     private async Task<(int, JsonObject)> Route(HttpListenerRequest request)
     {
         var path = request.Url!.AbsolutePath.TrimEnd('/');
-        if (path.StartsWith(ApiPrefix + "/", StringComparison.Ordinal))
-            path = path[ApiPrefix.Length..];
 
         // buckets.insert: POST /b?project=PROJECT, body { "name": ... } (gzip-compressed)
         if (request.HttpMethod == "POST" && path == BucketsPath)
@@ -180,7 +176,7 @@ public sealed class GcsStandInServer : IDisposable
         var bucket = new JsonObject
         {
             ["kind"] = "storage#bucket",
-            ["selfLink"] = $"http://{Host}{ApiPrefix}{BucketsPath}/{Uri.EscapeDataString(name)}",
+            ["selfLink"] = $"http://{Host}{BucketsPath}/{Uri.EscapeDataString(name)}",
             ["id"] = name,
             ["name"] = name,
             ["projectNumber"] = "0",

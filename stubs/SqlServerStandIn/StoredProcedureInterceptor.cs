@@ -20,13 +20,13 @@ public class StoredProcedureInterceptor : DbCommandInterceptor
     // A batch separator: a line holding only GO.
     private static readonly Regex Go = new(@"^\s*GO\s*$", Options);
 
-    // CREATE [OR ALTER] PROC[EDURE] dbo.NAME <parameters> AS <body>, at the start of a line.
+    // CREATE PROCEDURE dbo.NAME <parameters> AS <body>, at the start of a line.
     private static readonly Regex Create =
-        new(@"^\s*CREATE\s+(?:OR\s+ALTER\s+)?PROC(?:EDURE)?\s+dbo\.(\w+)(.*?)\bAS\b(.*)", Options);
+        new(@"^\s*CREATE\s+PROCEDURE\s+dbo\.(\w+)(.*?)\bAS\b(.*)", Options);
 
-    // The whole command: EXEC[UTE] dbo.NAME <arguments> [;]
+    // The whole command: EXECUTE dbo.NAME <arguments> [;]
     private static readonly Regex Execute =
-        new(@"\A\s*EXEC(?:UTE)?\s+dbo\.(\w+)\b(.*?)[\s;]*\z", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        new(@"\A\s*EXECUTE\s+dbo\.(\w+)\b(.*?)[\s;]*\z", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
     // One argument: anything up to a comma that is not inside a '...' literal.
     private static readonly Regex Argument = new(@"(?:'[^']*'|[^,'])+");
@@ -50,13 +50,6 @@ public class StoredProcedureInterceptor : DbCommandInterceptor
             var parameters = Variable.Matches(create.Groups[2].Value).Select(m => m.Value).ToList();
             _procedures[create.Groups[1].Value] = (parameters, create.Groups[3].Value.Trim().TrimEnd(';'));
         }
-    }
-
-    public override InterceptionResult<DbDataReader> ReaderExecuting(
-        DbCommand command, CommandEventData eventData, InterceptionResult<DbDataReader> result)
-    {
-        command.CommandText = Rewrite(command.CommandText);
-        return result;
     }
 
     public override ValueTask<InterceptionResult<DbDataReader>> ReaderExecutingAsync(
