@@ -82,10 +82,10 @@ public partial class ClinicConfigService : BaseService, IClinicConfigService
                 }
                 else
                 {
-                    // The match is on the clinic id carried by the item, not the clinicId
-                    // parameter. An id that does not match is skipped without an error.
+                    // The match is on the clinicId parameter, so only this clinic's rows are
+                    // updated. An id that does not match is skipped without an error.
                     var exist = await db.ClinicConfigs
-                        .FirstOrDefaultAsync(s => s.ClinicConfigId == item.ClinicConfigId && s.ClinicId == item.ClinicId);
+                        .FirstOrDefaultAsync(s => s.ClinicConfigId == item.ClinicConfigId && s.ClinicId == clinicId);
                     if (exist is not null)
                     {
                         exist.Json = item.Json;

@@ -44,7 +44,7 @@ namespace ClinicMangerService.ClinicUserSection
                     {
                         if (item.ClinicUserConfigId.HasValue)
                         {
-                            var entity = await db.ClinicUserConfigs.FirstOrDefaultAsync(s => s.ClinicUserConfigId == item.ClinicUserConfigId && s.ClinicUserId == item.ClinicUserId);
+                            var entity = await db.ClinicUserConfigs.FirstOrDefaultAsync(s => s.ClinicUserConfigId == item.ClinicUserConfigId && s.ClinicUserId == clinicUserId);
                             if (entity != null)
                             {
                                 db.ClinicUserConfigs.Remove(entity);
@@ -54,7 +54,7 @@ namespace ClinicMangerService.ClinicUserSection
 
                     if (!string.IsNullOrEmpty(item.Json))
                     {
-                        var old = await db.ClinicUserConfigs.FirstOrDefaultAsync(x => x.Code == item.Code && x.ClinicId == item.ClinicId);
+                        var old = await db.ClinicUserConfigs.FirstOrDefaultAsync(x => x.Code == item.Code && x.ClinicId == item.ClinicId && x.ClinicUserId == clinicUserId);
                         if (old == null)
                         {
                             db.ClinicUserConfigs.Add(new ClinicUserConfig

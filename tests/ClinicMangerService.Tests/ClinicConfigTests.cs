@@ -61,6 +61,10 @@ public class ClinicConfigTests : IDisposable
         var again = await service.Save([other], a, "m");
         Assert.Equal(2, again.Count);
         Assert.Equal((other.Code, other.Json), again.Where(s => s.ClinicConfigId == other.ClinicConfigId).Select(s => (s.Code, s.Json)).Single());
+
+        other.Json = "{\"foreign\":true}";
+        await service.Save([other], b, "m");
+        Assert.Equal("{\"changed\":true}", (await service.GetClinicConfig(a)).Single(s => s.ClinicConfigId == other.ClinicConfigId).Json);
     }
 
     [Fact]

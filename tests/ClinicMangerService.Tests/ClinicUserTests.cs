@@ -235,5 +235,10 @@ public class ClinicUserTests
         var after = (await service.Save([.. saved, new() { ClinicUserId = "u", ClinicId = north, TypeId = 3 }], "u", "m"))!;
         Assert.Equal([(1, "a2")], after.Select(c => (c.Code, c.Json)));
         Assert.Equal(1, (await service.GetClinicUserConfig("w")).Single().Code);
+
+        var theirs = (await service.Save([new() { ClinicId = north, TypeId = 4, Json = "v" }], "v", "m"))!.Single();
+        var mine = (await service.Save([new() { ClinicId = north, TypeId = 4, Code = theirs.Code, Json = "u" }, new() { ClinicUserConfigId = theirs.ClinicUserConfigId, ClinicUserId = "v", ClinicId = north, TypeId = 4 }], "u", "m"))!;
+        Assert.Equal(["a2", "u"], mine.Select(c => c.Json));
+        Assert.Equal("v", (await service.GetClinicUserConfig("v")).Single().Json);
     }
 }
