@@ -153,7 +153,8 @@ namespace ClinicMangerService.ClinicUserSection
         /// This updates a user and brings each link set in line with the lists in the model.
         /// Missing links are soft-deleted, new ones are added, and flagged ones are restored.
         /// Speciality links are fully replaced. The method returns null when the id is empty, the
-        /// user is unknown, the doctor check fails, or an error occurs.
+        /// user is unknown, the doctor check fails, a link id is refused as in Insert, or an error
+        /// occurs.
         /// </summary>
         public async Task<ClinicUserViewModel?> Edit(ClinicUserViewModel model, string managerId)
         {
@@ -174,7 +175,7 @@ namespace ClinicMangerService.ClinicUserSection
                 {
                     return null;
                 }
-                clinicUser.Email = model.Email;
+                clinicUser.Email = model.Email.ToLower();
                 clinicUser.Name = model.Name;
                 clinicUser.PhoneNumber = model.PhoneNumber;
                 clinicUser.GenderId = model.GenderId;
@@ -192,11 +193,10 @@ namespace ClinicMangerService.ClinicUserSection
                         .ToListAsync();
                     db.ClinicUserRefreshTokens.RemoveRange(refreshTokens);
                 }
-                // Here the username and both normalized fields are taken from the email in
-                // lowercase, unlike Insert, which uppercases the normalized forms.
-                clinicUser.UserName = model.Email.ToLower();
-                clinicUser.NormalizedEmail = model.Email.ToLower();
-                clinicUser.NormalizedUserName = model.Email.ToLower();
+                // As in Insert, the username and email are stored lowercased, with uppercased normalized forms.
+                clinicUser.UserName = model.UserName.ToLower();
+                clinicUser.NormalizedEmail = model.Email.ToUpper();
+                clinicUser.NormalizedUserName = model.UserName.ToUpper();
                 clinicUser.ClinicId = model.ClinicId;
                 // The doctor check uses the new ClinicId set just above. Moving a user to another
                 // clinic therefore drops a restriction that does not fit there, by returning null.
@@ -219,6 +219,10 @@ namespace ClinicMangerService.ClinicUserSection
                 // created. A soft-deleted row is revived rather than added again.
                 foreach (int item in model.ClinicUserBranchesList)
                 {
+                    // As in Insert, branches, stocks, rooms and lockers must belong to the user's
+                    // main clinic, and a related clinic must exist and not be it.
+                    if (await db.ClinicBranches.FirstOrDefaultAsync(s => s.ClinicBranchId == item && s.ClinicId == model.ClinicId) == null)
+                        return null;
                     var branch = await db.ClinicUserClinicBranchs
                         .Where(s => s.ClinicUserId == clinicUser.Id && s.ClinicBranchId == item)
                         .FirstOrDefaultAsync();
@@ -254,6 +258,8 @@ namespace ClinicMangerService.ClinicUserSection
 
                 foreach (var item in model.ClinicsList)
                 {
+                    if (await db.Clinics.FirstOrDefaultAsync(s => s.ClinicId == item && s.ClinicId != model.ClinicId) == null)
+                        return null;
                     var clinic = await db.ClinicUserRelatedClinics
                         .Where(s => s.ClinicUserId == clinicUser.Id && s.ClinicId == item)
                         .FirstOrDefaultAsync();
@@ -277,10 +283,6 @@ namespace ClinicMangerService.ClinicUserSection
                 var clinicStocks = await db.ClinicUserClinicStocks
                     .Where(s => s.ClinicUserId == clinicUser.Id && !model.ClinicUserStocksList.Contains(s.ClinicStockId))
                     .ToListAsync();
-                // Deleted rows are removed from the context here, and the IsDeleted flags set
-                // below are only written on rows that are still tracked. A maintainer relying on
-                // soft-deleted stock links remaining visible should keep this in mind.
-                db.ClinicUserClinicStocks.RemoveRange(clinicStocks);
                 if (clinicStocks != null)
                 {
                     foreach (var item in clinicStocks)
@@ -291,6 +293,8 @@ namespace ClinicMangerService.ClinicUserSection
                 }
                 foreach (var item in model.ClinicUserStocksList)
                 {
+                    if (await db.ClinicStocks.FirstOrDefaultAsync(s => s.ClinicStockId == item && s.ClinicId == model.ClinicId) == null)
+                        return null;
                     var Stock = await db.ClinicUserClinicStocks.Where(s => s.ClinicUserId == clinicUser.Id && s.ClinicStockId == item).FirstOrDefaultAsync();
                     if (Stock == null)
                     {
@@ -322,6 +326,8 @@ namespace ClinicMangerService.ClinicUserSection
                 }
                 foreach (var item in model.ClinicUserRoomsList)
                 {
+                    if (await db.ClinicRooms.FirstOrDefaultAsync(s => s.ClinicRoomId == item && s.ClinicId == model.ClinicId) == null)
+                        return null;
                     var room = await db.ClinicUserClinicRooms
                         .Where(s => s.ClinicUserId == clinicUser.Id && s.ClinicRoomId == item)
                         .FirstOrDefaultAsync();
@@ -354,6 +360,8 @@ namespace ClinicMangerService.ClinicUserSection
                 }
                 foreach (var item in model.ClinicUserLockersList)
                 {
+                    if (await db.ClinicLockers.FirstOrDefaultAsync(s => s.ClinicLockerId == item && s.ClinicId == model.ClinicId) == null)
+                        return null;
                     var locker = await db.ClinicUserClinicLockers
                         .Where(s => s.ClinicUserId == clinicUser.Id && s.ClinicLockerId == item)
                         .FirstOrDefaultAsync();

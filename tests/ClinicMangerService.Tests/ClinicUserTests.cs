@@ -107,12 +107,12 @@ public class ClinicUserTests
         edit.ClinicUserMedicalSpecialityList = [MedicalSpecialityEnum.Pediatrics, MedicalSpecialityEnum.Dermatology];
         var edited = (await service.Edit(edit, "m"))!;
 
-        Assert.Equal("Mona A", edited.Name);
+        Assert.Equal(("Mona A", "mona a", "MONA A@CLINIC.TEST"), (edited.Name, edited.UserName, host.Db.ClinicUsers.Single().NormalizedEmail));
         Assert.Equal([east], edited.ClinicsList);
         Assert.Equal(second, Links(edited).Select(l => l.Single()));
         Assert.Equal([MedicalSpecialityEnum.Dermatology, MedicalSpecialityEnum.Pediatrics], edited.ClinicUserMedicalSpecialityList.Order());
         var db = host.Db;
-        Assert.Equal([2, 2, 2, 2], [db.ClinicUserRelatedClinics.Count(), db.ClinicUserClinicBranchs.Count(), db.ClinicUserClinicRooms.Count(), db.ClinicUserClinicLockers.Count()]);
+        Assert.Equal([2, 2, 2, 2, 2], [db.ClinicUserRelatedClinics.Count(), db.ClinicUserClinicBranchs.Count(), db.ClinicUserClinicStocks.Count(), db.ClinicUserClinicRooms.Count(), db.ClinicUserClinicLockers.Count()]);
 
         edit.ClinicsList = [south, east];
         edit.ClinicUserBranchesList = [.. p[0]];
@@ -121,6 +121,8 @@ public class ClinicUserTests
         Assert.Equal(p[0], edited.ClinicUserBranchesList.Order());
         Assert.Equal((2, 2), (db.ClinicUserClinicBranchs.Count(), db.ClinicUserRelatedClinics.Count()));
 
+        edit.ClinicUserStocksList = [Places(host, south)[1][0]];
+        Assert.Null(await service.Edit(edit, "m"));
         edit.RestrictedDoctorId = AddDoctor(host, south, "other");
         Assert.Null(await service.Edit(edit, "m"));
         Assert.Null(await service.Edit(User("ghost", north, p), "m"));
