@@ -28,6 +28,7 @@ namespace ClinicMangerService.ClinicUserSection
             var transaction = db.Database.BeginTransaction();
             try
             {
+                int n = 0;
                 if (model.ClinicRolePermissions != null && model.ClinicRolePermissions.Count > 0)
                 {
                     foreach (var item in model.ClinicRolePermissions)
@@ -38,7 +39,7 @@ namespace ClinicMangerService.ClinicUserSection
                         {
                             s = Mapper.Map<ClinicRolePermission>(item);
                             db.ClinicRolePermissions.Add(s);
-                            await db.SaveChangesAsync();
+                            n += await db.SaveChangesAsync();
                         }
                     }
                 }
@@ -53,7 +54,7 @@ namespace ClinicMangerService.ClinicUserSection
                         }
                     }
                 }
-                int n = await db.SaveChangesAsync();
+                n += await db.SaveChangesAsync();
                 await transaction.CommitAsync();
                 return n;
             }

@@ -31,6 +31,7 @@ namespace ClinicMangerService.ClinicUserSection
             var transaction = db.Database.BeginTransaction();
             try
             {
+                var result = 0;
                 if (model.ClinicUserPermissions != null && model.ClinicUserPermissions.Count > 0)
                 {
                     foreach (var item in model.ClinicUserPermissions)
@@ -40,7 +41,7 @@ namespace ClinicMangerService.ClinicUserSection
                         {
                             old = Mapper.Map<ClinicUserPermission>(item);
                             db.ClinicUserPermissions.Add(old);
-                            await db.SaveChangesAsync();
+                            result += await db.SaveChangesAsync();
                         }
                     }
                 }
@@ -57,7 +58,7 @@ namespace ClinicMangerService.ClinicUserSection
                     }
                 }
 
-                var result = await db.SaveChangesAsync();
+                result += await db.SaveChangesAsync();
                 await transaction.CommitAsync();
                 return result;
             }

@@ -216,8 +216,8 @@ public class ClinicUserTests
         Assert.Equal([5, 6], role.Select(p => p.PartTypePermissionTypeId));
         Assert.Equal([5, 6], user.Select(p => p.PartTypePermissionTypeId));
 
-        Assert.Equal(1, await roles.Save(new() { ClinicRolePermissions = [role[0], R(1, 7)], ClinicRolePermissions_Deleted = [role[1].ClinicRolePermissionId, 999] }, "m"));
-        Assert.Equal(1, await users.Save(new() { ClinicUserPermissions = [user[0], U("u", 7)], ClinicUserPermissions_Deleted = [user[1].ClinicUserPermissionId, 999] }, "m"));
+        Assert.Equal(2, await roles.Save(new() { ClinicRolePermissions = [role[0], R(1, 7)], ClinicRolePermissions_Deleted = [role[1].ClinicRolePermissionId, 999] }, "m"));
+        Assert.Equal(2, await users.Save(new() { ClinicUserPermissions = [user[0], U("u", 7)], ClinicUserPermissions_Deleted = [user[1].ClinicUserPermissionId, 999] }, "m"));
         Assert.Equal([role[0].PartTypePermissionTypeId, 7], (await roles.GetClinicRolePermission(1, "m")).Select(p => p.PartTypePermissionTypeId));
         Assert.Equal([user[0].PartTypePermissionTypeId, 7], (await users.GetClinicUserPermission("u", "m")).Select(p => p.PartTypePermissionTypeId));
     }
