@@ -108,10 +108,10 @@ namespace ClinicMangerService.MedicalOperationSection
                 db.MedicalOperationTypeMedicalSpecialities.RemoveRange(medicalOperationTypeListShouldBeDeleted);
 
                 // Get and add the MedicalOperationTypes in the model's list that do not exist in the database
-                foreach (var item in model.MedicalOperationTypeList)
+                foreach (var item in model.MedicalOperationTypeList.Distinct())
                 {
                     // This lookup queries the database, so rows added earlier in this loop are not
-                    // found; a value repeated in the input list is added twice.
+                    // found; each value of the input list is therefore taken once.
                     if
                     (
                         await db.MedicalOperationTypeMedicalSpecialities.

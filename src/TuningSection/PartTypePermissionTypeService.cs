@@ -70,9 +70,10 @@ namespace ClinicMangerService.TuningSection
 
                 db.PartTypePermissionTypes.RemoveRange(needRemove);
 
-                // Repeated entries in the list add only one row, because the lookup below finds
-                // rows already in the database, not ones added earlier in this loop.
-                foreach (var item in model.PermissionTypeList)
+                // Repeated entries in the list add only one row: the lookup below finds rows
+                // already in the database, not ones added earlier in this loop, so each entry is
+                // taken once.
+                foreach (var item in model.PermissionTypeList.Distinct())
                 {
                     var existing = await db.PartTypePermissionTypes
                         .FirstOrDefaultAsync(s => (int)s.PartTypeId == (int)model.PartTypeId && (int)s.PermissionTypeId == (int)item);
