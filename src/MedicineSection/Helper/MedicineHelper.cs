@@ -34,15 +34,15 @@ namespace ClinicMangerService.MedicineSection.Helper
         #endregion
         public async Task<DalilalDwaaModel> GetFromDalilalDwaa(int key, string mangerId)
         {
-            // The image download runs before the page request and its result is not checked, so
-            // Image is set to "{key}.png" even when no file was saved.
+            // The image download runs before the page request; Image is set to "{key}.png" only
+            // when the file was saved.
             var flag = await DownloadImage(key, mangerId);
             #region url to download medicine html 
             var url = this.url + "view-medicine/" + key;
             var resultModel = new DalilalDwaaModel()
             {
                 Key = key,
-                Image = key + ".png"
+                Image = flag ? key + ".png" : string.Empty
             };
             #endregion
             #region Request
