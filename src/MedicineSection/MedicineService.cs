@@ -34,10 +34,10 @@ namespace ClinicMangerService.MedicineSection
         {
             try
             {
-                var medician = await db.Medicines.FirstOrDefaultAsync(s => s.MedicineId == id) ?? throw new Exception("Medicine Not Found");
-                var model = Mapper.Map<MedicineViewModel>(medician);
+                var medicine = await db.Medicines.FirstOrDefaultAsync(s => s.MedicineId == id) ?? throw new Exception("Medicine Not Found");
+                var model = Mapper.Map<MedicineViewModel>(medicine);
                 // Companies holds only MedicineCompanyId values, not company details.
-                model.Companies = await db.MedicineMedicineCompanies.Where(s => s.MedicineId == medician.MedicineId).Select(s => s.MedicineCompanyId).ToListAsync();
+                model.Companies = await db.MedicineMedicineCompanies.Where(s => s.MedicineId == medicine.MedicineId).Select(s => s.MedicineCompanyId).ToListAsync();
                 var alternative = await db.MedicineAlternatives.Where(s => s.MedicineId == id).Select(s => s.AlternativeId).ToListAsync();
 
                 model.Alternatives = Mapper.Map<List<MedicineViewModel>>(await db.Medicines.Where(s => alternative.Contains(s.MedicineId)).ToListAsync());
@@ -105,9 +105,9 @@ namespace ClinicMangerService.MedicineSection
         {
             try
             {
-                var medician = await db.Medicines.FirstOrDefaultAsync(s => s.MedicineId == id) ?? throw new Exception("Medicine Not Found");
+                var medicine = await db.Medicines.FirstOrDefaultAsync(s => s.MedicineId == id) ?? throw new Exception("Medicine Not Found");
                 // The stored Key is used to refresh an existing medicine from the directory.
-                var model = await _medicineHelper.GetFromDalilalDwaa(medician.Key, mangerId) ?? throw new Exception("Error in Get From Dalilal Dwaa");
+                var model = await _medicineHelper.GetFromDalilalDwaa(medicine.Key, mangerId) ?? throw new Exception("Error in Get From Dalilal Dwaa");
                 return await UpdateFromDalilalDwaaCore(model, mangerId);
             }
             catch (Exception ex)
@@ -127,12 +127,12 @@ namespace ClinicMangerService.MedicineSection
 
             // The match is by directory Key, not MedicineId, so the directory key decides whether
             // a row is inserted or updated.
-            var medician = await db.Medicines.Include(s => s.MedicineAlternative).Include(s => s.MedicineMedicineCompany).FirstOrDefaultAsync(s => s.Key == model.Key);
-            if (medician == null)
+            var medicine = await db.Medicines.Include(s => s.MedicineAlternative).Include(s => s.MedicineMedicineCompany).FirstOrDefaultAsync(s => s.Key == model.Key);
+            if (medicine == null)
             {
-                medician = new Medicine { Title = model.Title, ScientificName = model.ScientificName, TradeName = model.TradeName, Key = model.Key, Image = model.Image, Price = model.Price, Description = model.Description, CreatedId = mangerId, CreatedDate = DateTime.UtcNow };
+                medicine = new Medicine { Title = model.Title, ScientificName = model.ScientificName, TradeName = model.TradeName, Key = model.Key, Image = model.Image, Price = model.Price, Description = model.Description, CreatedId = mangerId, CreatedDate = DateTime.UtcNow };
 
-                await db.Medicines.AddAsync(medician);
+                await db.Medicines.AddAsync(medicine);
                 // Saving here assigns MedicineId before any link rows are built from it. It also
                 // makes this medicine visible to the nested calls at the alternatives step.
                 await db.SaveChangesAsync();
@@ -140,14 +140,14 @@ namespace ClinicMangerService.MedicineSection
             }
             else
             {
-                medician.Title = model.Title;
-                medician.ScientificName = model.ScientificName;
-                medician.TradeName = model.TradeName;
-                medician.Key = model.Key;
-                medician.Image = model.Image;
-                medician.Price = model.Price;
-                medician.Description = model.Description;
-                medician.ModifiedId = mangerId; medician.ModifiedDate = DateTime.UtcNow;
+                medicine.Title = model.Title;
+                medicine.ScientificName = model.ScientificName;
+                medicine.TradeName = model.TradeName;
+                medicine.Key = model.Key;
+                medicine.Image = model.Image;
+                medicine.Price = model.Price;
+                medicine.Description = model.Description;
+                medicine.ModifiedId = mangerId; medicine.ModifiedDate = DateTime.UtcNow;
                 await db.SaveChangesAsync();
             }
 
@@ -171,21 +171,21 @@ namespace ClinicMangerService.MedicineSection
 
                 // The link is added only when it is missing, so running the same refresh again
                 // never creates duplicate rows.
-                var MedicineMedicineCompany = await db.MedicineMedicineCompanies.FirstOrDefaultAsync(s => s.MedicineCompanyId == company.MedicineCompanyId && s.MedicineId == medician.MedicineId);
-                if (MedicineMedicineCompany == null)
+                var medicineMedicineCompany = await db.MedicineMedicineCompanies.FirstOrDefaultAsync(s => s.MedicineCompanyId == company.MedicineCompanyId && s.MedicineId == medicine.MedicineId);
+                if (medicineMedicineCompany == null)
                 {
-                    MedicineMedicineCompany = new MedicineMedicineCompany { MedicineCompanyId = company.MedicineCompanyId, MedicineId = medician.MedicineId };
+                    medicineMedicineCompany = new MedicineMedicineCompany { MedicineCompanyId = company.MedicineCompanyId, MedicineId = medicine.MedicineId };
 
-                    await db.MedicineMedicineCompanies.AddAsync(MedicineMedicineCompany);
+                    await db.MedicineMedicineCompanies.AddAsync(medicineMedicineCompany);
                     await db.SaveChangesAsync();
                 }
             }
             // Link rows for companies no longer listed by the directory are deleted. If
-            // MedicineCompanieKeys is empty, newList is empty and every company link of this
-            // medicine is removed.
-            var newList = await db.MedicineCompanies.Where(s => model.MedicineCompanieKeys.Select(s => s.Key).ToList().Contains(s.Key)).Select(s => s.MedicineCompanyId).ToListAsync();
-            var list = await db.MedicineMedicineCompanies.Where(s => !newList.Contains(s.MedicineCompanyId) && s.MedicineId == medician.MedicineId).ToListAsync();
-            db.MedicineMedicineCompanies.RemoveRange(list);
+            // MedicineCompanieKeys is empty, listedCompanyIds is empty and every company link of
+            // this medicine is removed.
+            var listedCompanyIds = await db.MedicineCompanies.Where(s => model.MedicineCompanieKeys.Select(s => s.Key).ToList().Contains(s.Key)).Select(s => s.MedicineCompanyId).ToListAsync();
+            var droppedCompanyLinks = await db.MedicineMedicineCompanies.Where(s => !listedCompanyIds.Contains(s.MedicineCompanyId) && s.MedicineId == medicine.MedicineId).ToListAsync();
+            db.MedicineMedicineCompanies.RemoveRange(droppedCompanyLinks);
             await db.SaveChangesAsync();
 
             // Null or empty alternative keys skip both adding and pruning, so existing alternative
@@ -206,26 +206,26 @@ namespace ClinicMangerService.MedicineSection
                         // medicine already saved by its Key.
                         alter = Mapper.Map<Medicine>(await UpdateFromDalilalDwaaCore(newmodel, mangerId));
                     }
-                    var MedicineAlternative = await db.MedicineAlternatives.FirstOrDefaultAsync(s => s.MedicineId == medician.MedicineId && s.AlternativeId == alter.MedicineId);
-                    if (MedicineAlternative == null)
+                    var medicineAlternative = await db.MedicineAlternatives.FirstOrDefaultAsync(s => s.MedicineId == medicine.MedicineId && s.AlternativeId == alter.MedicineId);
+                    if (medicineAlternative == null)
                     {
-                        MedicineAlternative = new MedicineAlternative { MedicineId = medician.MedicineId, AlternativeId = alter.MedicineId };
+                        medicineAlternative = new MedicineAlternative { MedicineId = medicine.MedicineId, AlternativeId = alter.MedicineId };
 
-                        await db.MedicineAlternatives.AddAsync(MedicineAlternative);
+                        await db.MedicineAlternatives.AddAsync(medicineAlternative);
                         await db.SaveChangesAsync();
                     }
                 }
                 // Only keys that now exist locally survive. A link to a medicine whose key the
                 // directory no longer lists is removed. So is a link for a listed key that could
                 // not be fetched and so has no local row.
-                var newList2 = await db.Medicines.Where(s => model.MedicineAlternativeKeys.Contains(s.Key)).Select(s => s.MedicineId).ToListAsync();
-                var list2 = await db.MedicineAlternatives.Where(s => !newList2.Contains(s.AlternativeId) && s.MedicineId == medician.MedicineId).ToListAsync();
-                db.MedicineAlternatives.RemoveRange(list2);
+                var listedAlternativeIds = await db.Medicines.Where(s => model.MedicineAlternativeKeys.Contains(s.Key)).Select(s => s.MedicineId).ToListAsync();
+                var droppedAlternativeLinks = await db.MedicineAlternatives.Where(s => !listedAlternativeIds.Contains(s.AlternativeId) && s.MedicineId == medicine.MedicineId).ToListAsync();
+                db.MedicineAlternatives.RemoveRange(droppedAlternativeLinks);
                 await db.SaveChangesAsync();
             }
             // The result is reloaded so that it carries the company ids and alternatives written
             // above. It is null if the reload fails.
-            return await GetById(medician.MedicineId, mangerId);
+            return await GetById(medicine.MedicineId, mangerId);
 
 
         }

@@ -66,52 +66,52 @@ namespace ClinicMangerService.MedicineSection.Helper
             var document = new HtmlDocument();
             document.LoadHtml($"<main{mainContent}</main>");
             var rowNodes = document.DocumentNode.SelectNodes("//div[@class='row']");
-            #region main detals(name , price )
-            var detals = rowNodes[0].SelectSingleNode(".//h1");
-            resultModel.Title = detals.InnerHtml.Split(new[] { "<p class=\"m-price\">" }, StringSplitOptions.None)[0].Trim();
+            #region main details(name , price )
+            var details = rowNodes[0].SelectSingleNode(".//h1");
+            resultModel.Title = details.InnerHtml.Split(new[] { "<p class=\"m-price\">" }, StringSplitOptions.None)[0].Trim();
             // Everything but digits and dots is stripped before parsing, so a price such as
-            // "1,250.50 EGP" becomes 1250.50; if parsing fails, result stays 0 and Price is 0.
-            float.TryParse(Regex.Replace(detals.InnerHtml.Split(new[] { "<p class=\"m-price\">" }, StringSplitOptions.None)[1].Split(new[] { "</p>" }, StringSplitOptions.None)[0], @"[^\d.]", ""), NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var result);
-            resultModel.Price = result;
+            // "1,250.50 EGP" becomes 1250.50; if parsing fails, price stays 0 and Price is 0.
+            float.TryParse(Regex.Replace(details.InnerHtml.Split(new[] { "<p class=\"m-price\">" }, StringSplitOptions.None)[1].Split(new[] { "</p>" }, StringSplitOptions.None)[0], @"[^\d.]", ""), NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var price);
+            resultModel.Price = price;
             #endregion
             #region TradeName(التركيب الدوائي)
             // The XPath starts with "//", so it searches the whole document, not only rowNodes[0];
             // the first even div in the page is taken.
-            var dives = rowNodes[0].SelectSingleNode("//div[@class='even']");
+            var tradeNameDiv = rowNodes[0].SelectSingleNode("//div[@class='even']");
             // The h2 heading is removed first so that InnerText holds only the value and not its
             // label.
-            dives.SelectSingleNode(".//h2").Remove();
-            resultModel.TradeName = dives.InnerText.Trim();
+            tradeNameDiv.SelectSingleNode(".//h2").Remove();
+            resultModel.TradeName = tradeNameDiv.InnerText.Trim();
             #endregion
             #region ScientificName(الاسم الدوائي)
-            var dives1 = rowNodes[0].SelectNodes("//div[@class='odd']");
+            var oddDivs = rowNodes[0].SelectNodes("//div[@class='odd']");
             // Of all odd divs in the document, the last one holds the scientific name.
-            var dive1 = dives1[dives1.Count - 1];
-            dive1.SelectSingleNode(".//h2").Remove();
-            resultModel.ScientificName = dive1.InnerText.Trim();
+            var scientificNameDiv = oddDivs[oddDivs.Count - 1];
+            scientificNameDiv.SelectSingleNode(".//h2").Remove();
+            resultModel.ScientificName = scientificNameDiv.InnerText.Trim();
             #endregion
             #region MedicineCompanieKeys(شركة الدواء)
-            var dives2 = rowNodes[0].SelectNodes("//div[@class='even']").Last<HtmlNode>().SelectNodes(".//a");
-            foreach (var dive2 in dives2)
+            var companyLinks = rowNodes[0].SelectNodes("//div[@class='even']").Last().SelectNodes(".//a");
+            foreach (var companyLink in companyLinks)
             {
                 resultModel.MedicineCompanieKeys.Add(new DalilalDwaaCompanyModel
                 {
-                    Key = int.Parse(dive2.Attributes["href"].Value.Split("/", StringSplitOptions.None)[1]),
-                    Name = dive2.InnerText.Trim().Replace(",", "")
+                    Key = int.Parse(companyLink.Attributes["href"].Value.Split("/", StringSplitOptions.None)[1]),
+                    Name = companyLink.InnerText.Trim().Replace(",", "")
                 });
             }
             #endregion
             #region Description(الوصف)
-            var dives3 = rowNodes[1].SelectSingleNode("//div[@class='tab-pane fade text-left' and @id='english-desc']");
-            resultModel.Description = dives3.InnerText.Trim();
+            var descriptionDiv = rowNodes[1].SelectSingleNode("//div[@class='tab-pane fade text-left' and @id='english-desc']");
+            resultModel.Description = descriptionDiv.InnerText.Trim();
             #endregion
             #region MedicineAlternativeKeys(البدائل)
             // Alternatives come from a hidden input whose value is HTML-encoded JSON; when the
             // input is absent, MedicineAlternativeKeys keeps its initial value.
-            var dives4 = document.DocumentNode.SelectSingleNode("//input[@type='hidden']");
-            if (dives4 != null)
+            var alternativesInput = document.DocumentNode.SelectSingleNode("//input[@type='hidden']");
+            if (alternativesInput != null)
             {
-                string jsonValue = dives4.GetAttributeValue("value", "");
+                string jsonValue = alternativesInput.GetAttributeValue("value", "");
                 string decodedJson = HttpUtility.HtmlDecode(jsonValue);
                 var mapList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DalilalDwaaMapModel>>(decodedJson);
                 // A JSON value of "null" gives a null list, so MedicineAlternativeKeys becomes
@@ -132,8 +132,8 @@ namespace ClinicMangerService.MedicineSection.Helper
                 #region defind image path
                 // ContentRootKey is the configuration key name, not a resolved path, so the Drugs
                 // folder is relative to the process working directory.
-                var webHostEnvironment = WebHostDefaults.ContentRootKey;
-                string filePath = Path.Combine(webHostEnvironment, "Drugs", $"{key}.png");
+                var contentRootKey = WebHostDefaults.ContentRootKey;
+                string filePath = Path.Combine(contentRootKey, "Drugs", $"{key}.png");
                 string directoryPath = Path.GetDirectoryName(filePath);
                 if (!Directory.Exists(directoryPath))
                 {
