@@ -70,18 +70,18 @@ namespace ClinicMangerService.ClinicUserSection
                     };
                     clinicUser.ClinicUserRelatedClinic.Add(item);
                 }
-                foreach (int ClinicBranchId in model.ClinicUserBranchesList)
+                foreach (int clinicBranchId in model.ClinicUserBranchesList)
                 {
                     // Branches, stocks, rooms and lockers must belong to the user's main clinic.
                     // One id from another clinic rejects the whole insert.
-                    if (await db.ClinicBranches.FirstOrDefaultAsync(s => s.ClinicBranchId == ClinicBranchId && s.ClinicId == model.ClinicId) == null)
+                    if (await db.ClinicBranches.FirstOrDefaultAsync(s => s.ClinicBranchId == clinicBranchId && s.ClinicId == model.ClinicId) == null)
                     {
                         return null;
                     }
                     var item = new ClinicUserClinicBranch
                     {
                         ClinicUserId = clinicUser.Id,
-                        ClinicBranchId = ClinicBranchId
+                        ClinicBranchId = clinicBranchId
                     };
                     clinicUser.ClinicUserClinicBranch.Add(item);
                 }
@@ -98,40 +98,40 @@ namespace ClinicMangerService.ClinicUserSection
                     };
                     clinicUser.ClinicUserClinicStock.Add(item);
                 }
-                foreach (int clinicRooomId in model.ClinicUserRoomsList)
+                foreach (int clinicRoomId in model.ClinicUserRoomsList)
                 {
-                    if (await db.ClinicRooms.FirstOrDefaultAsync(s => s.ClinicRoomId == clinicRooomId && s.ClinicId == model.ClinicId) == null)
+                    if (await db.ClinicRooms.FirstOrDefaultAsync(s => s.ClinicRoomId == clinicRoomId && s.ClinicId == model.ClinicId) == null)
                     {
                         return null;
                     }
                     var item = new ClinicUserClinicRoom
                     {
                         ClinicUserId = clinicUser.Id,
-                        ClinicRoomId = clinicRooomId
+                        ClinicRoomId = clinicRoomId
                     };
                     clinicUser.ClinicUserClinicRoom.Add(item);
                 }
-                foreach (int CinicLockerId in model.ClinicUserLockersList)
+                foreach (int clinicLockerId in model.ClinicUserLockersList)
                 {
-                    if (await db.ClinicLockers.FirstOrDefaultAsync(s => s.ClinicLockerId == CinicLockerId && s.ClinicId == model.ClinicId) == null)
+                    if (await db.ClinicLockers.FirstOrDefaultAsync(s => s.ClinicLockerId == clinicLockerId && s.ClinicId == model.ClinicId) == null)
                     {
                         return null;
                     }
                     var item = new ClinicUserClinicLocker
                     {
                         ClinicUserId = clinicUser.Id,
-                        ClinicLockerId = CinicLockerId
+                        ClinicLockerId = clinicLockerId
                     };
                     clinicUser.ClinicUserClinicLocker.Add(item);
                 }
                 // Specialities are added as given, with no existence check and no removal of
                 // repeats.
-                foreach (MedicalSpecialityEnum _MedicalSpecialityEnum in model.ClinicUserMedicalSpecialityList)
+                foreach (MedicalSpecialityEnum medicalSpeciality in model.ClinicUserMedicalSpecialityList)
                 {
                     clinicUser.ClinicUserMedicalSpeciality.Add(new ClinicUserMedicalSpeciality
                     {
                         ClinicUserId = clinicUser.Id,
-                        MedicalSpeciality = _MedicalSpecialityEnum,
+                        MedicalSpeciality = medicalSpeciality,
                         ClinicUser = clinicUser
                     });
                 }
@@ -295,8 +295,8 @@ namespace ClinicMangerService.ClinicUserSection
                 {
                     if (await db.ClinicStocks.FirstOrDefaultAsync(s => s.ClinicStockId == item && s.ClinicId == model.ClinicId) == null)
                         return null;
-                    var Stock = await db.ClinicUserClinicStocks.Where(s => s.ClinicUserId == clinicUser.Id && s.ClinicStockId == item).FirstOrDefaultAsync();
-                    if (Stock == null)
+                    var stock = await db.ClinicUserClinicStocks.Where(s => s.ClinicUserId == clinicUser.Id && s.ClinicStockId == item).FirstOrDefaultAsync();
+                    if (stock == null)
                     {
                         await db.ClinicUserClinicStocks.AddAsync(new ClinicUserClinicStock
                         {
@@ -304,10 +304,10 @@ namespace ClinicMangerService.ClinicUserSection
                             ClinicStockId = item,
                         });
                     }
-                    else if (Stock.IsDeleted)
+                    else if (stock.IsDeleted)
                     {
-                        Stock.IsDeleted = false;
-                        Stock.DeletedDate = null;
+                        stock.IsDeleted = false;
+                        stock.DeletedDate = null;
                     }
                 }
 
