@@ -62,7 +62,7 @@ namespace ClinicMangerService.TuningSection
         /// descendants, which would make a loop in the tree. Returns null when validation fails or
         /// on any error.
         /// </summary>
-        public override async Task<ModuleViewModel?> Edit(ModuleViewModel model, string clinicUserId)
+        public override async Task<ModuleViewModel?> Edit(ModuleViewModel model, string managerId)
         {
 
             try
@@ -83,7 +83,7 @@ namespace ClinicMangerService.TuningSection
                     }
                 }
 
-                return await base.Edit(model, clinicUserId);
+                return await base.Edit(model, managerId);
             }
             catch (Exception ex)
             {
@@ -97,16 +97,16 @@ namespace ClinicMangerService.TuningSection
         /// </summary>
         private async Task<List<int>> GetAllChildren(int id)
         {
-            var childerns = new List<int>();
+            var children = new List<int>();
             var data = await db.Modules.Include(s => s.Children).FirstOrDefaultAsync(dc => dc.ModuleId == id) ??
             throw new Exception("object not found");
-            childerns.AddRange(data.Children.Select(s => s.ModuleId).ToList());
+            children.AddRange(data.Children.Select(s => s.ModuleId).ToList());
             // Iterates a copy because the list grows as grandchildren are added.
-            foreach (var item in childerns.ToList())
+            foreach (var item in children.ToList())
             {
-                childerns.AddRange(await GetAllChildren(item));
+                children.AddRange(await GetAllChildren(item));
             }
-            return childerns;
+            return children;
         }
     }
 }
