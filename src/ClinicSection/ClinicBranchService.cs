@@ -73,7 +73,7 @@ public class ClinicBranchService(HealthyPlusContext db, IMapper mapper, IErrorLo
 
     public async Task<List<ClinicBranchViewModel>> GetByClinicId(int id)
     {
-        var x = await db.ClinicBranches.Where(x => x.ClinicId == id).ToListAsync();
-        return Mapper.Map<List<ClinicBranchViewModel>>(x);
+        var data = await db.ClinicBranches.Where(x => x.ClinicId == id).ToListAsync();
+        return Mapper.Map<List<ClinicBranchViewModel>>(data);
     }
 }

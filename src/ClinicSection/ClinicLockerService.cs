@@ -70,7 +70,7 @@ public class ClinicLockerService(HealthyPlusContext db, IMapper mapper, IErrorLo
 
     public async Task<List<ClinicLockerViewModel>> GetByClinicId(int id)
     {
-        var x= await db.ClinicLockers.Where(x=>x.ClinicId==id).ToListAsync();
-        return Mapper.Map<List<ClinicLockerViewModel>>(x);
+        var data= await db.ClinicLockers.Where(x=>x.ClinicId==id).ToListAsync();
+        return Mapper.Map<List<ClinicLockerViewModel>>(data);
     }
 }

@@ -73,9 +73,9 @@ namespace ClinicMangerService.ClinicSection;
 
                 return result;
             }
-            catch (Exception add)
+            catch (Exception ex)
             {
-                await LogError(add, model);
+                await LogError(ex, model);
                 await transaction.RollbackAsync();
                 return -1;  
             }

@@ -19,8 +19,8 @@ namespace ClinicMangerService.ClinicUserSection
 
         public async Task<List<ClinicRolePermissionViewModel>> GetClinicRolePermission(int clinicRoleId, string managerId)
         {
-            var x = await db.ClinicRolePermissions.Where(s => s.ClinicRoleId == clinicRoleId).ToListAsync();
-            return Mapper.Map<List<ClinicRolePermissionViewModel>>(x);
+            var list = await db.ClinicRolePermissions.Where(s => s.ClinicRoleId == clinicRoleId).ToListAsync();
+            return Mapper.Map<List<ClinicRolePermissionViewModel>>(list);
         }
 
         public async Task<int> Save(ClinicRolePermissionSaveViewModel model, string managerId)
@@ -33,12 +33,12 @@ namespace ClinicMangerService.ClinicUserSection
                 {
                     foreach (var item in model.ClinicRolePermissions)
                     {
-                        var s = await db.ClinicRolePermissions.FirstOrDefaultAsync(s => s.ClinicRolePermissionId == item.ClinicRolePermissionId);
+                        var permission = await db.ClinicRolePermissions.FirstOrDefaultAsync(s => s.ClinicRolePermissionId == item.ClinicRolePermissionId);
 
-                        if (s == null)
+                        if (permission == null)
                         {
-                            s = Mapper.Map<ClinicRolePermission>(item);
-                            db.ClinicRolePermissions.Add(s);
+                            permission = Mapper.Map<ClinicRolePermission>(item);
+                            db.ClinicRolePermissions.Add(permission);
                             n += await db.SaveChangesAsync();
                         }
                     }
@@ -47,10 +47,10 @@ namespace ClinicMangerService.ClinicUserSection
                 {
                     foreach (var item in model.ClinicRolePermissions_Deleted)
                     {
-                        var s = await db.ClinicRolePermissions.FirstOrDefaultAsync(s => s.ClinicRolePermissionId == item);
-                        if (s != null)
+                        var permission = await db.ClinicRolePermissions.FirstOrDefaultAsync(s => s.ClinicRolePermissionId == item);
+                        if (permission != null)
                         {
-                            db.ClinicRolePermissions.Remove(s);
+                            db.ClinicRolePermissions.Remove(permission);
                         }
                     }
                 }

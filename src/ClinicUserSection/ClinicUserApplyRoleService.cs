@@ -39,16 +39,16 @@ namespace ClinicMangerService.ClinicUserSection
                     return -1;
                 }
 
-                var rolePermission = await this.db.ClinicRolePermissions.Where(s => s.ClinicRoleId == model.ClinicRoleId).ToListAsync();
+                var rolePermissions = await this.db.ClinicRolePermissions.Where(s => s.ClinicRoleId == model.ClinicRoleId).ToListAsync();
                 var roleModules = await this.db.ClinicRoleClinicModules.Where(s => s.ClinicRoleId == model.ClinicRoleId).ToListAsync();
                 var oldPermission = await db.ClinicUserPermissions.Where(s => s.ClinicUserId == model.ClinicUserId).ToListAsync();
                 db.ClinicUserPermissions.RemoveRange(oldPermission);
-                foreach (var add in rolePermission)
+                foreach (var permission in rolePermissions)
                 {
                     await this.db.ClinicUserPermissions.AddAsync(new ClinicUserPermission
                     {
                         ClinicUserId = model.ClinicUserId,
-                        PartTypePermissionTypeId = add.PartTypePermissionTypeId
+                        PartTypePermissionTypeId = permission.PartTypePermissionTypeId
                     });
                 }
 

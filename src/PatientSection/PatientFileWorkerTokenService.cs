@@ -28,8 +28,8 @@ namespace ClinicMangerService.PatientSection
 
         public async Task<List<PatientFileWorkerTokenViewModel>> GetByClinicId(int id)
         {
-            var lis= await db.PatientFileWorkerTokens.Where(x => x.ClinicId == id).ToListAsync();
-            return Mapper.Map<List<PatientFileWorkerTokenViewModel>>(lis);
+            var list= await db.PatientFileWorkerTokens.Where(x => x.ClinicId == id).ToListAsync();
+            return Mapper.Map<List<PatientFileWorkerTokenViewModel>>(list);
         }
         /// <summary>
         /// Returns only id and name as an anonymous list, so callers get no typed view model.
@@ -64,12 +64,12 @@ namespace ClinicMangerService.PatientSection
             try
             {
                 // Looks up by token id alone, with no clinic check.
-                var rep = await db.PatientFileWorkerTokens.Where(s => s.PatientFileWorkerTokenId == id).FirstOrDefaultAsync();
-                if (rep == null)
+                var token = await db.PatientFileWorkerTokens.Where(s => s.PatientFileWorkerTokenId == id).FirstOrDefaultAsync();
+                if (token == null)
                     return false;
-                rep.IsDeleted = true;
-                rep.DeletedDate = DateTime.UtcNow;
-                rep.ModifiedId = managerId;
+                token.IsDeleted = true;
+                token.DeletedDate = DateTime.UtcNow;
+                token.ModifiedId = managerId;
                 await db.SaveChangesAsync();
                 return true;
             }

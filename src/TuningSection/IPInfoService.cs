@@ -48,10 +48,10 @@ namespace ClinicMangerService.TuningSection
                 var request = new HttpRequestMessage(HttpMethod.Get, url);
                 // The request goes through the external logging service, which sends it and
                 // records the call.
-                var res = await externalLogService.LogAsync(request, HttpClientRequestLogTypeEnum.IPInfo);
-                if (res.StatusCode != System.Net.HttpStatusCode.OK) return null;
+                var response = await externalLogService.LogAsync(request, HttpClientRequestLogTypeEnum.IPInfo);
+                if (response.StatusCode != System.Net.HttpStatusCode.OK) return null;
 
-                var ipInfo = JsonConvert.DeserializeObject<IPInfoModel>(await res.Content.ReadAsStringAsync());
+                var ipInfo = JsonConvert.DeserializeObject<IPInfoModel>(await response.Content.ReadAsStringAsync());
                 var mapped = Mapper.Map<IPInfo>(ipInfo);
                 // The stored row is keyed by the caller's input, not by whatever address the reply
                 // holds, so the next lookup matches it.

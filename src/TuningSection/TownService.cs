@@ -55,11 +55,11 @@ namespace ClinicMangerService.TuningSection
 
                 foreach (var item in list)
                 {
-                    var t = Mapper.Map<Town>(item);
+                    var town = Mapper.Map<Town>(item);
                     // UtcNow is read per item, so stamps within one batch can differ slightly.
-                    t.CreatedDate = DateTime.UtcNow;
-                    t.CreatedId = managerId;
-                    newList.Add(t);
+                    town.CreatedDate = DateTime.UtcNow;
+                    town.CreatedId = managerId;
+                    newList.Add(town);
                 }
 
                 await db.Towns.AddRangeAsync(newList);

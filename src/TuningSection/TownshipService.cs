@@ -51,11 +51,11 @@ namespace ClinicMangerService.TuningSection
 
                 foreach (var item in list)
                 {
-                    var t = Mapper.Map<Township>(item);
-                    t.CreatedDate = DateTime.UtcNow;
+                    var township = Mapper.Map<Township>(item);
+                    township.CreatedDate = DateTime.UtcNow;
                     // The creator is the supplied manager id, applied to every entry.
-                    t.CreatedId = managerId;
-                    newList.Add(t);
+                    township.CreatedId = managerId;
+                    newList.Add(township);
                 }
 
                 await db.Townships.AddRangeAsync(newList);
