@@ -12,7 +12,7 @@ namespace ClinicMangerService.BookingSection
     /// <summary>
     /// Booking statuses use the base service's create, read, update and delete with no changes.
     /// </summary>
-    public class BookingStatusService : BaseBusinessService<HealthyPlusModel.BookingSection.BookingStatus, HealthyPlusCore.Models.BookingSection.BookingStatusViewModel>, IBookingStatusService
+    public class BookingStatusService : BaseBusinessService<BookingStatus, BookingStatusViewModel>, IBookingStatusService
     {
         public BookingStatusService(HealthyPlusModel.HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
         {

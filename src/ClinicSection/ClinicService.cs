@@ -16,9 +16,9 @@ namespace ClinicMangerService.ClinicSection
     /// Clinic service built on the shared base service; adds search, deactivation and group
     /// lookups, and blocks the base delete and list-all.
     /// </summary>
-    public class ClinicService : BaseBusinessService<HealthyPlusModel.ClinicSection.Clinic, ClinicMangerViewModel.ClinicSection.ClinicViewModel>, IClinicService
+    public class ClinicService : BaseBusinessService<Clinic, ClinicViewModel>, IClinicService
     {
-        public ClinicService(HealthyPlusModel.HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
+        public ClinicService(HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
         {
         }
 
@@ -108,7 +108,7 @@ namespace ClinicMangerService.ClinicSection
         {
             throw new Exception("you're not allowed to call this function");
         }
-        public override Task<System.Collections.Generic.List<ClinicViewModel>> GetAll(string mangerId)
+        public override Task<List<ClinicViewModel>> GetAll(string mangerId)
         {
             throw new Exception("you're not allowed to call this function");
         }

@@ -15,7 +15,7 @@ namespace ClinicMangerService.ClinicSection
     /// Stock locations of a clinic; removal is a soft delete through Deactivate, and the base
     /// delete and list-all are blocked.
     /// </summary>
-    public class ClinicStockService : BaseBusinessService<HealthyPlusModel.ClinicSection.ClinicStock, ClinicMangerViewModel.ClinicSection.ClinicStockViewModel>, IClinicStockService
+    public class ClinicStockService : BaseBusinessService<ClinicStock, ClinicStockViewModel>, IClinicStockService
     {
         public ClinicStockService(HealthyPlusModel.HealthyPlusContext db, IMapper mapper, IErrorLoggingService errorLogger, IHttpContextAccessor httpContextAccessor, IExternalApiLoggingService externalLogService) : base(db, mapper, errorLogger, httpContextAccessor, externalLogService)
         {
