@@ -189,7 +189,6 @@ public partial class ClinicConfigService : BaseService, IClinicConfigService
         if (!IsValidS3BucketName(config.HolderName))
             return false;
 
-        var transferUtility = new Amazon.S3.Transfer.TransferUtility(_s3Client);
         try
         {
             await _s3Client.HeadBucketAsync(new HeadBucketRequest
@@ -206,7 +205,7 @@ public partial class ClinicConfigService : BaseService, IClinicConfigService
                 BucketName = config.HolderName,
                 UseClientRegion = true
             };
-            await transferUtility.S3Client.PutBucketAsync(request);
+            await _s3Client.PutBucketAsync(request);
 
             return true;
         }

@@ -65,7 +65,7 @@ namespace ClinicMangerService.TuningSection
             try
             {
                 var needRemove = await db.PartTypePermissionTypes
-                    .Where(s => (int)s.PartTypeId == (int)model.PartTypeId && !model.PermissionTypeList.Contains(s.PermissionTypeId))
+                    .Where(s => s.PartTypeId == model.PartTypeId && !model.PermissionTypeList.Contains(s.PermissionTypeId))
                     .ToListAsync();
 
                 db.PartTypePermissionTypes.RemoveRange(needRemove);
@@ -76,7 +76,7 @@ namespace ClinicMangerService.TuningSection
                 foreach (var item in model.PermissionTypeList.Distinct())
                 {
                     var existing = await db.PartTypePermissionTypes
-                        .FirstOrDefaultAsync(s => (int)s.PartTypeId == (int)model.PartTypeId && (int)s.PermissionTypeId == (int)item);
+                        .FirstOrDefaultAsync(s => s.PartTypeId == model.PartTypeId && s.PermissionTypeId == item);
 
                     if (existing == null)
                     {
