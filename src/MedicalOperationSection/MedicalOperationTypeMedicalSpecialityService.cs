@@ -51,8 +51,8 @@ namespace ClinicMangerService.MedicalOperationSection
                 var data = new List<MedicalOperationTypeMedicalSpecialityPageModel>();
                 // Every enum value gets an entry, including specialities with no rows, which get
                 // an empty MedicalOperationTypeList.
-                var page = (MedicalSpecialityEnum[])Enum.GetValues(typeof(MedicalSpecialityEnum));
-                foreach (var item in page)
+                var specialities = (MedicalSpecialityEnum[])Enum.GetValues(typeof(MedicalSpecialityEnum));
+                foreach (var item in specialities)
                 {
                     data.Add(new MedicalOperationTypeMedicalSpecialityPageModel()
                     {
