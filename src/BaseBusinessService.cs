@@ -101,14 +101,14 @@ namespace ClinicMangerService
                 }
                 data.ModifiedId = managerId;
                 data.ModifiedDate = DateTime.UtcNow;
-                PropertyInfo[] properies = model!.GetType().GetProperties();
-                foreach (var item in properies)
+                PropertyInfo[] properties = model!.GetType().GetProperties();
+                foreach (var item in properties)
                 {
                     var propertyName = item.Name;
                     if (!skipedProperty.Contains(propertyName))
                     {
-                        var t = model?.GetType()?.GetProperty(propertyName)?.GetValue(model);
-                        data?.GetType()?.GetProperty(propertyName)?.SetValue(data, t);
+                        var value = model?.GetType()?.GetProperty(propertyName)?.GetValue(model);
+                        data?.GetType()?.GetProperty(propertyName)?.SetValue(data, value);
                     }
                 }
                 await db.SaveChangesAsync();

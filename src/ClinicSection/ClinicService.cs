@@ -73,7 +73,7 @@ namespace ClinicMangerService.ClinicSection
 
                 // Each filter is skipped when its field is null or empty, so an empty model
                 // matches every clinic.
-                var qurey = db.Clinics.Where(s =>
+                var query = db.Clinics.Where(s =>
                     (string.IsNullOrEmpty(model.Name) || s.Name.Contains(model.Name)) &&
                     (string.IsNullOrEmpty(model.Email) || s.Email.Contains(model.Email)) &&
                     (model.IsActive == null || s.IsActive == model.IsActive) &&
@@ -87,9 +87,9 @@ namespace ClinicMangerService.ClinicSection
                 // while Data holds at most Take rows.
                 var obj = new HealthyPlusCore.Models.SearchResponseViewModel();
                 // CALCULATE TOTAL COUNT
-                obj.Total = await qurey.CountAsync();
+                obj.Total = await query.CountAsync();
                 // GET PAGED DATA
-                obj.Data = Mapper.Map<List<ClinicViewModel>>(await qurey.Skip(model.Skip).Take(model.Take).ToListAsync());
+                obj.Data = Mapper.Map<List<ClinicViewModel>>(await query.Skip(model.Skip).Take(model.Take).ToListAsync());
                 return obj;
 
             }
