@@ -70,7 +70,7 @@ namespace ClinicMangerService.MedicineSection.Helper
             var details = rowNodes[0].SelectSingleNode(".//h1");
             resultModel.Title = details.InnerHtml.Split(new[] { "<p class=\"m-price\">" }, StringSplitOptions.None)[0].Trim();
             // Everything but digits and dots is stripped before parsing, so a price such as
-            // "1,250.50 EGP" becomes 1250.50; if parsing fails, price stays 0 and Price is 0.
+            // "1,250.50 EGP" becomes 1250.50; if parsing fails, Price is 0.
             float.TryParse(Regex.Replace(details.InnerHtml.Split(new[] { "<p class=\"m-price\">" }, StringSplitOptions.None)[1].Split(new[] { "</p>" }, StringSplitOptions.None)[0], @"[^\d.]", ""), NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var price);
             resultModel.Price = price;
             #endregion
